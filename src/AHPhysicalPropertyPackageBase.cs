@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
 
-using THERMOCONTAINERSLib;
 using BelneLia.One.Infrastructure;
 
 namespace BelneLia.Hydraulics.PropertyUtilities

@@ -338,5 +338,103 @@ namespace BelneLia.Hydraulics.PropertyUtilities
 		/// </summary>
 		HysysMethodForWater_Oil
 	}
-	
+
+	/// <summary>
+	/// Type of a phase. Liquid and Vapour are also the engine's property model slots.
+	/// </summary>
+	public enum PhaseType
+	{
+		/// <summary>
+		/// Unassigned
+		/// </summary>
+		UnknownPhase = -1,
+		/// <summary>
+		/// Hydrocarbon liquid
+		/// </summary>
+		Liquid = 0,
+		/// <summary>
+		/// Vapour
+		/// </summary>
+		Vapour = 1,
+		/// <summary>
+		/// Water
+		/// </summary>
+		Aqueous,
+		/// <summary>
+		/// All phases together
+		/// </summary>
+		Overall
+	}
+
+	/// <summary>
+	/// Method of interpolation of a phase zone
+	/// </summary>
+	public enum InterpolationMethod
+	{
+	}
+
+	/// <summary>
+	/// Base of the enthalpy: with or without the heat of formation
+	/// </summary>
+	public enum ThermoBaseEnum
+	{
+		IncludeHF = 0,
+		NotIncludeHF,
+		Normal
+	}
+
+	/// <summary>
+	/// COMThermo property packages, in the order of their package files
+	/// </summary>
+	public enum PropertyPackage
+	{
+		Ideal_Ideal = 0,
+		Ideal_Ideal_LK,
+		NRTL_Ideal,
+		NRTL_Ideal_LK,
+		PengRobinson,
+		PengRobinson_LK,
+		PengRobinsonStryjekVera,
+		PengRobinsonStryjekVera_LK,
+		SoaveRedlichKwong,
+		SoaveRedlichKwong_LK
+	}
+
+	/// <summary>
+	/// Types of table interpolator
+	/// </summary>
+	public enum InterpolatorOptions
+	{
+		/// <summary>
+		/// Linear interpolation in the property tables
+		/// </summary>
+		Linear = 0
+	}
+
+	/// <summary>
+	/// Multiflash thermodynamic models
+	/// </summary>
+	public enum MultiflashThermodynamicPropertyModelEnum
+	{
+		Default = 0,
+		RKS,
+		RKSAPI,
+		RKSAdvanced,
+		RKSAdvancedInfochem,
+		PR,
+		PRAdvanced,
+		LKP,
+		BWRS,
+		PSRK,
+		AssociationCPAInfochem,
+		LCVM
+	}
+
+	/// <summary>
+	/// Multiflash transport models
+	/// </summary>
+	public enum MultiflashTransportPropertyModelEnum
+	{
+		Default = 0
+	}
 }

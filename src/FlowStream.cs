@@ -667,7 +667,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
             int i = 0;
 
             // Unknown is refused outright, so no phase is ever matched by that type.
-            if (MyTagPhaseTypeEnumerator == PhaseType.Unknown)
+            if (MyTagPhaseTypeEnumerator == PhaseType.UnknownPhase)
             {
                 if (log != null)
                 {

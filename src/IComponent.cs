@@ -1,4 +1,3 @@
-using Utilities01;
 using System.Runtime.InteropServices;
 
 namespace BelneLia.Hydraulics.PropertyUtilities

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Runtime.InteropServices;
-using Utilities01;
 
 namespace BelneLia.Hydraulics.PropertyUtilities
 {

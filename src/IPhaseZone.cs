@@ -1,5 +1,4 @@
 using System;
-using Utilities01;
 using System.Runtime.InteropServices;
 
 namespace BelneLia.Hydraulics.PropertyUtilities

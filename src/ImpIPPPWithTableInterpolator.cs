@@ -1161,8 +1161,8 @@ namespace BelneLia.Hydraulics.PropertyUtilities
         {
             entryName = "    unknown";
             phsType = PhaseType.UnknownPhase;
-            propType = PropertyType.UnknownProperty;
-            derivType = PropertyType.UnknownProperty;
+            propType = PropertyType.Unknown;
+            derivType = PropertyType.Unknown;
 
             switch (entry)
             {
@@ -1487,7 +1487,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                 default:
                     {
                         entryName = "    unknown";
-                        propType = PropertyType.UnknownProperty;
+                        propType = PropertyType.Unknown;
                         phsType = PhaseType.UnknownPhase;
                         break;
                     }
@@ -1856,10 +1856,10 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                     bool calcDerivative = false;
                     string tag;
                     PhaseType phsType;
-                    PropertyType propType, derivType = PropertyType.UnknownProperty;
+                    PropertyType propType, derivType = PropertyType.Unknown;
                     GetADMtableEntry(l, false, out tag, out phsType, out propType, out derivType);
 
-                    if (derivType != PropertyType.UnknownProperty)
+                    if (derivType != PropertyType.Unknown)
                     {
                         calcDerivative = true;
                     }
@@ -2064,10 +2064,10 @@ namespace BelneLia.Hydraulics.PropertyUtilities
 
                         string tag;
                         PhaseType phsType;
-                        PropertyType propType = PropertyType.UnknownProperty, derivType = PropertyType.UnknownProperty;
+                        PropertyType propType = PropertyType.Unknown, derivType = PropertyType.Unknown;
                         GetADMtableEntry(l, true, out tag, out phsType, out propType, out derivType);
 
-                        if (derivType != PropertyType.UnknownProperty)
+                        if (derivType != PropertyType.Unknown)
                         {
                             calcDerivative = true;
                         }
@@ -2420,7 +2420,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                     else
                     {
                         tag = "unknown";
-                        propType = PropertyType.UnknownProperty;
+                        propType = PropertyType.Unknown;
                         phsType = PhaseType.UnknownPhase;
                     }
                     //

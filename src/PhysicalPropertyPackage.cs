@@ -1,5 +1,4 @@
 using System.IO;
-using Utilities01;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 

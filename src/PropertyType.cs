@@ -1,4 +1,3 @@
-using Utilities01;
 
 namespace BelneLia.Hydraulics.PropertyUtilities
 {
@@ -158,6 +157,30 @@ namespace BelneLia.Hydraulics.PropertyUtilities
 		/// <summary>
 		/// m/s
 		/// </summary>
-		IsentropicVelocity
+		IsentropicVelocity,
+		/// <summary>
+		/// Mole fraction
+		/// </summary>
+		MolarFraction,
+		/// <summary>
+		/// Mass fraction
+		/// </summary>
+		MassFraction,
+		/// <summary>
+		/// kg/m3/Pa
+		/// </summary>
+		DerivativeOfDensityToPressure,
+		/// <summary>
+		/// kg/m3/K
+		/// </summary>
+		DerivativeOfDensityToTemperature,
+		/// <summary>
+		/// KJ/Kg/Pa
+		/// </summary>
+		DerivativeOfInternalEnergyToPressure,
+		/// <summary>
+		/// KJ/Kg/K
+		/// </summary>
+		DerivativeOfInternalEnergyToTemperature
     }
 }
