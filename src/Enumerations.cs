@@ -282,7 +282,12 @@ namespace BelneLia.Hydraulics.PropertyUtilities
 		/// <summary>
 		/// Throw an exception whenever a re-initialisation is required.
 		/// </summary>
-		ThrowException
+		ThrowException,
+
+		/// <summary>
+		/// Check the stream before every flash, even when its id is the one last seen.
+		/// </summary>
+		AlwaysCheckForIdenticalStreamId
 	}
 
 	/// <summary>

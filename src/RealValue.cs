@@ -12,6 +12,12 @@ namespace BelneLia.Hydraulics.PropertyUtilities
 		/// </summary>
 		public readonly static Double FEMPTY = -32767;
 
+		/// <summary>
+		/// Sentinels of an unset integer, never a valid index, and of a value not yet defined.
+		/// </summary>
+		public const int EMPTY = -32767;
+		public const int UNDEFINED = -32768;
+
 		# region Protected Members
 
 		protected Double			mValue;
