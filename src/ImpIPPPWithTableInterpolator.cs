@@ -2,6 +2,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
 {
     using BelneLia.Components.Utilities;
     using System;
+    using System.Collections.Generic;
     using System.Globalization;
     using System.IO;
     using System.Runtime.InteropServices;
@@ -64,8 +65,8 @@ namespace BelneLia.Hydraulics.PropertyUtilities
         }
 
         /// <summary>
-        /// Reads tables from files instead of flashing them. ReadADMtable has an empty body, so
-        /// this instance is never marked initialised.
+        /// Reads tables from files instead of flashing them. The result is a PT table with no
+        /// package, so it interpolates but cannot extend its grid.
         /// </summary>
         public ImpIPPPWithTableInterpolator(IMessageLog thisLog, string fName, string fWaterName) : this()
         {
@@ -137,14 +138,13 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                 //
                 switch (((int)typeOfxProperty + (int)typeOfyProperty))
                 {
-                    // X is pressure here, so the table is flashed at pressure/temperature grid
-                    // points.
-                    case 3: if (typeOfxProperty == PropertyType.Pressure) { this.lclFlashType = FlashType.PTFlash; break; } else { goto default; }
-                    case 10: if (typeOfxProperty == PropertyType.Pressure) { this.lclFlashType = FlashType.PSFlash; break; } else { goto default; }
-                    case 5: if (typeOfxProperty == PropertyType.Pressure) { this.lclFlashType = FlashType.PHFlash; break; } else { goto default; }
-                    // X is temperature here, so Y must be the other property of the pair.
-                    case 4: if (typeOfxProperty == PropertyType.Temperature) { this.lclFlashType = FlashType.THFlash; break; } else { goto default; }
-                    case 9: if (typeOfxProperty == PropertyType.Temperature) { this.lclFlashType = FlashType.TSFlash; break; } else { goto default; }
+                    // Each label is the sum of its pair's PropertyType values. X must be the first
+                    // property of the flash, and with X fixed the sum leaves only one Y.
+                    case (int)PropertyType.Pressure + (int)PropertyType.Temperature: if (typeOfxProperty == PropertyType.Pressure) { this.lclFlashType = FlashType.PTFlash; break; } else { goto default; }
+                    case (int)PropertyType.Pressure + (int)PropertyType.Entropy: if (typeOfxProperty == PropertyType.Pressure) { this.lclFlashType = FlashType.PSFlash; break; } else { goto default; }
+                    case (int)PropertyType.Pressure + (int)PropertyType.Enthalpy: if (typeOfxProperty == PropertyType.Pressure) { this.lclFlashType = FlashType.PHFlash; break; } else { goto default; }
+                    case (int)PropertyType.Temperature + (int)PropertyType.Enthalpy: if (typeOfxProperty == PropertyType.Temperature) { this.lclFlashType = FlashType.THFlash; break; } else { goto default; }
+                    case (int)PropertyType.Temperature + (int)PropertyType.Entropy: if (typeOfxProperty == PropertyType.Temperature) { this.lclFlashType = FlashType.TSFlash; break; } else { goto default; }
                     default:
                         {
                             this.lclInitialised = false;
@@ -1676,8 +1676,95 @@ namespace BelneLia.Hydraulics.PropertyUtilities
 
         }
 
+        /// <summary>
+        /// Reads back the files that WriteADMtable writes. PRESSURE and TEMPERATURE become the X
+        /// and Y axes of a PT table, and each grid point gets a stream whose phases hold the
+        /// entries. A water file exists only for three-phase tables and fills an aqueous phase.
+        /// </summary>
         public void ReadADMtable(string fNameHydrocarbon, string fNameWater)
-        { }
+        {
+            int phaseCount = 2;
+            if (System.IO.File.Exists(fNameWater))
+            {
+                phaseCount = 3;
+                mCalculatedPhases = CalculatedPhasesEnum.VapourLiquidLiquid;
+            }
+            Dictionary<string, List<double>>[] tables = { this.readADMfile(fNameHydrocarbon), (phaseCount == 3) ? this.readADMfile(fNameWater) : null };
+            double[] xValue = tables[0]["PRESSURE("].ToArray(), yValue = tables[0]["TEMPERATURE("].ToArray();
+
+            // The derivative entries are stored as the phases' own properties, so GetADMtableEntry
+            // must name those and not the numerical derivatives.
+            this.useNumericalDerivatives = false;
+            this.lclFlashType = FlashType.PTFlash;
+            this.lclxData = new IndependantVar(PropertyType.Pressure, xValue);
+            this.lclyData = new IndependantVar(PropertyType.Temperature, yValue);
+            this.lclFlowStreams = new StreamCollection();
+            this.lclxy2item = new ConvertXY2Item(xValue.Length, yValue.Length);
+            // The template has the layout that checkNumberOfPhases gives the stored streams.
+            this.lclStreamTemplate = new FlowStream(phaseCount);
+            this.lclStreamTemplate.GetPhaseByID(1).PhaseType = PhaseType.Vapour;
+            this.lclStreamTemplate.GetPhaseByID(2).PhaseType = PhaseType.Liquid;
+            if (phaseCount == 3) this.lclStreamTemplate.GetPhaseByID(3).PhaseType = PhaseType.Aqueous;
+
+            for (int i = 0; i < xValue.Length; i++)
+            {
+                for (int j = 0; j < yValue.Length; j++)
+                {
+                    IFlowStream pStream = this.lclStreamTemplate.Clone() as IFlowStream;
+                    for (int k = 0; k <= phaseCount; k++)
+                    {
+                        pStream.GetPhaseByID(k).Pressure.Value = xValue[i];
+                        pStream.GetPhaseByID(k).Temperature.Value = yValue[j];
+                    }
+                    // The values run over Y within X, as written. Entries without a phase (the gas
+                    // entries of the water table) are skipped.
+                    for (int t = 0; t < phaseCount - 1; t++)
+                    {
+                        for (int l = 0; l < 23; l++)
+                        {
+                            string tag;
+                            PhaseType phsType;
+                            PropertyType propType, derivType;
+                            GetADMtableEntry(l, (t == 1), out tag, out phsType, out propType, out derivType);
+                            IPhase pPhase = pStream.GetPhaseByType(phsType);
+                            // Each entry's property type is the name of the phase value it fills.
+                            if (pPhase != null) ((IRealValue)typeof(IPhase).GetProperty(propType.ToString()).GetValue(pPhase, null)).Value = tables[t][tag.Trim()][(i * yValue.Length) + j];
+                        }
+                    }
+                    this.lclFlowStreams.Add(pStream);
+                    this.lclxy2item[i, j] = this.lclFlowStreams.Count - 1;
+                }
+            }
+            this.lclInitialised = true;
+        }
+
+        /// <summary>
+        /// Collects the numbers of an ADM file under the line that opens their block, e.g.
+        /// "GAS_DENSITY(".
+        /// </summary>
+        private Dictionary<string, List<double>> readADMfile(string fName)
+        {
+            CultureInfo EnglishFormat = new CultureInfo("en-GB", false);
+            Dictionary<string, List<double>> blocks = new Dictionary<string, List<double>>();
+            List<double> values = null;
+            double dataValue;
+            foreach (string line in System.IO.File.ReadAllLines(fName))
+            {
+                if (line.Trim().EndsWith("("))
+                {
+                    values = new List<double>();
+                    blocks[line.Trim()] = values;
+                }
+                else if (values != null)
+                {
+                    foreach (string item in line.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
+                    {
+                        if (double.TryParse(item, NumberStyles.Float, EnglishFormat, out dataValue)) values.Add(dataValue);
+                    }
+                }
+            }
+            return blocks;
+        }
 
         /// <summary>
         /// Writes the table as ADM text files in the TEMP folder, named PL plus a six-digit id. For
