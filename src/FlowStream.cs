@@ -502,19 +502,19 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                     // Slot 1 receives the source's own combined liquid phase object itself, while
                     // slot 0 gets only its state parameters, with the vapour fraction forced to 0.
                     liquidStream.SetPhaseByID(1, liquidPhase);
-                    tempPhase.CopyStateParameters(liquidPhase);
+                    liquidPhase.CopyStateParameters(tempPhase);
                     tempPhase.MolarVapourFraction.Value = 0;
 
                     // This stream's cached combined liquid phase must be non-null here, because
                     // its state is overwritten from the source.
-                    this.mCombinedLiqPhase.CopyStateParameters(s.CombinedLiquidPhase);
+                    s.CombinedLiquidPhase.CopyStateParameters(this.mCombinedLiqPhase);
 
                     vapourPhase = s.GetPhaseByType(PhaseType.Vapour);
                     IPhase tempVapourPhase = vapourStream.GetPhaseByID(0);
                     // The vapour output follows the same pattern as the liquid one, with the
                     // vapour fraction forced to 1.
                     vapourStream.SetPhaseByID(1, vapourPhase);
-                    tempVapourPhase.CopyStateParameters(vapourPhase);
+                    vapourPhase.CopyStateParameters(tempVapourPhase);
                     tempVapourPhase.MolarVapourFraction.Value = 1.0;
                     // Each output's flow is the source flow times that phase's mass fraction. For
                     // example, 100 × 0.7 = 70 kg/hr of liquid.
@@ -558,8 +558,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
             // Erase keeps the existing objects and the phase count, and only blanks their values,
             // unlike Clear.
             massFlowrate.Erase();
-            // The loop stops before index NumberOfPhases, so the last list entry is not erased.
-            for (int i = 0; i < NumberOfPhases; i++)
+            for (int i = 0; i <= NumberOfPhases; i++)
             {
                 GetPhaseByID(i).Erase();
             }
@@ -2922,7 +2921,9 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                 newOilGravity = newOilMassFlowrate / newOilGravity;
                 newGasGravity = newGasMassFlowrate / newGasGravity;
                 newWaterGravity = newWaterMassFlowrate / newWaterGravity;
-                if (newOilGravity >= 0.0)
+                if (newOilMassFlowrate == 0.0)
+                    this.oilGravity.Value = RealValue.FEMPTY;
+                else if (newOilGravity >= 0.0)
                     this.oilGravity.Value = newOilGravity;
                 else
                 {
@@ -2930,7 +2931,9 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                     throw new System.Exception("Can't calculate oil specfic gravity. ");
                 }
 
-                if (newGasGravity >= 0.0)
+                if (newGasMassFlowrate == 0.0)
+                    this.gasGravity.Value = RealValue.FEMPTY;
+                else if (newGasGravity >= 0.0)
                     this.gasGravity.Value = newGasGravity;
                 else
                 {
@@ -2938,7 +2941,9 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                     throw new System.Exception("Can't calculate gas specfic gravity. ");
                 }
 
-                if (newWaterGravity >= 0.0)
+                if (newWaterMassFlowrate == 0.0)
+                    this.waterGravity.Value = RealValue.FEMPTY;
+                else if (newWaterGravity >= 0.0)
                     this.waterGravity.Value = newWaterGravity;
                 else
                 {

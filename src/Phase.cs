@@ -144,16 +144,15 @@ using BelneLia.Components.Utilities;
          if (Disposing) {
           int i = -1;
           int Count = -1;
-          // Assumes every fraction entry implements IDisposable. Any other entry would give a null
-          // reference here.
+          // Fraction entries that are not IDisposable (LiteRealValueWithEvent) hold nothing to free.
           Count = cmpmassfractions.Count;
           for ( i=0;i<Count;i++ ) {
-            (cmpmassfractions[i] as IDisposable).Dispose();
+            (cmpmassfractions[i] as IDisposable)?.Dispose();
           };
 
           Count = cmpmolefractions.Count;
           for ( i=0;i<Count;i++ ) {
-            (cmpmolefractions[i] as IDisposable).Dispose();
+            (cmpmolefractions[i] as IDisposable)?.Dispose();
           };
          }
         }
