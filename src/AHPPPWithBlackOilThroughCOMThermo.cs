@@ -8,6 +8,7 @@ using BelneLia.Interop.ThIPManager;
 using BelneLia.Interop.ThMultiflashExtPkg;
 using BelneLia.Interop.ThPropManager;
 using BelneLia.Interop.ThUtility;
+using IRealArrayDisp = BelneLia.Interop.ThUtility.IRealArrayDisp;
 
 namespace BelneLia.Hydraulics.PropertyUtilities
 {
@@ -161,7 +162,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
 				else
 					mThPhase.Temperature.Value = RealValue.FEMPTY;
 
-				mThPhase.PhaseType = mBasicPhase.PhaseType;
+				mThPhase.PhaseType = ToPhaseType(mBasicPhase.PhaseType);
 				mThPhase.MassFraction.Value = mBasicPhase.PhaseMassFraction;
 
 				if(mThPhase.PhaseType == PhaseType.Vapour)

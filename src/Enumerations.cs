@@ -90,7 +90,15 @@ namespace BelneLia.Hydraulics.PropertyUtilities
 		/// <summary>
 		/// Unsupported
 		/// </summary>
-		FullSet
+		FullSet,
+		/// <summary>
+		/// Full set plus sonic velocity
+		/// </summary>
+		FullWithSonicVelocity,
+		/// <summary>
+		/// Full set plus sonic velocity and derivatives
+		/// </summary>
+		FullWithDerivativeCalculation
 	}
 
 	/// <summary>
@@ -441,5 +449,14 @@ namespace BelneLia.Hydraulics.PropertyUtilities
 	public enum MultiflashTransportPropertyModelEnum
 	{
 		Default = 0
+	}
+
+	/// <summary>
+	/// Initial (unset) value and success code of the COMThermo packages
+	/// </summary>
+	public enum ERROR
+	{
+		INIT = -32767,
+		SUCCESS = 0
 	}
 }

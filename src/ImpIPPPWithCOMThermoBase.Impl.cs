@@ -70,6 +70,13 @@ namespace BelneLia.Hydraulics.PropertyUtilities
     protected bool ccPopulated;
     private bool mIsDefaultsInit;
 
+    /// <summary>
+    /// Flash levels from which transport properties, sonic velocity and derivatives are evaluated.
+    /// </summary>
+    protected const FlashCalculationLevelEnum FlashLevelTransport = FlashCalculationLevelEnum.FullSet;
+    protected const FlashCalculationLevelEnum FlashLevelSonic = FlashCalculationLevelEnum.FullWithSonicVelocity;
+    protected const FlashCalculationLevelEnum FlashLevelDerivative = FlashCalculationLevelEnum.FullWithDerivativeCalculation;
+
     #region Default Constructor
 
     public ImpIPPPWithCOMThermoBase()
@@ -271,10 +278,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
       {
         nullify();
 
-        if( !mIsDefaultsInit )
-        {
-          InitComThermoObjects();
-        }
+        InitComThermoObjects();
 
         XMLParser xmlParser = new ZenrevikStreamingXMLParserClass();
         XMLParserClient xmlParserClient;
@@ -469,6 +473,91 @@ namespace BelneLia.Hydraulics.PropertyUtilities
       catch( Exception e )
       {
         throw new Exception( "CalculateDewPoint failed. ", e );
+      }
+    }
+
+    /// <summary>
+    /// Flashes the stream's composition in the engine and reads one property of the total phase or
+    /// of the phase of the given type, in the units EvaluatePhaseProperties gives the stream. The
+    /// stream itself is not changed.
+    /// </summary>
+    public override double CalculateProperty( IFlowStream Stream, PropertyType RT, PhaseType PT, FlashType FT, double data1, double data2 )
+    {
+      IEnumeratedPropertyContainer PCon = null;
+      IBasicPhase EqPhase = null;
+      double dMW = ( double )ERROR.INIT;
+      double dValue = ( double )ERROR.INIT;
+      int iID = ( int )ERROR.INIT;
+      int i = ( int )ERROR.INIT;
+
+      try
+      {
+        this.Check( Stream );
+
+        this.SetComposition( Stream.GetPhaseByID( 0 ) );
+        this.DoFlash( FT, data1, data2 );
+
+        if( PT == PhaseType.Overall )
+        {
+          EqPhase = mPhaseCollection.LocatePhase( tagPhaseTypeEnum.PHASETYPEENUM_TOTALMOLAR, 0 ) as IBasicPhase;
+        }
+        else
+        {
+          for( i = 0; i < 3 && EqPhase == null; i++ )
+          {
+            mBasicPhase = mPhaseCollection.GetEquilibriumPhase( i ) as IBasicPhase;
+
+            if( mBasicPhase.PhaseFraction > 0.0 && ToPhaseType( mBasicPhase.PhaseType ) == PT )
+            {
+              EqPhase = mBasicPhase;
+            }
+          }
+
+          if( EqPhase == null )
+          {
+            throw new Exception( "No " + PT.ToString() + " phase at the flash conditions." );
+          }
+        }
+
+        mBasicPhase = EqPhase;
+        PCon = mBasicPhase as IEnumeratedPropertyContainer;
+        dMW = GetPhaseMolWt();
+        iID = getPropertyIDByType( RT );
+
+        mThermoProperty.EvaluatePhaseProperty( iID, mBasicPhase );
+        dValue = ( double )PCon.GetPropertyValue( iID );
+
+        switch( RT )
+        {
+          case PropertyType.Density:
+            return ( dMW / dValue );
+          case PropertyType.Enthalpy:
+          case PropertyType.Entropy:
+          case PropertyType.Cp:
+          case PropertyType.Cv:
+            return ( dValue / dMW * 1000 );
+          case PropertyType.SurfaceTension:
+          case PropertyType.Viscosity:
+            return ( dValue / 1000 );
+          default:
+            return ( dValue );
+        }
+      }
+      catch( Exception e )
+      {
+        throw new Exception( "CalculateProperty failed. ", e );
+      }
+    }
+
+    public override double CalculateSurfaceTension( IFlowStream Stream, PhaseType PT, FlashType FT, double data1, double data2 )
+    {
+      try
+      {
+        return ( CalculateProperty( Stream, PropertyType.SurfaceTension, PT, FT, data1, data2 ) );
+      }
+      catch( Exception e )
+      {
+        throw new Exception( "CalculateSurfaceTension failed. ", e );
       }
     }
 
@@ -873,7 +962,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
         // is the inverse of the 0.001 scaling in SetParameters.
         Phs.Pressure.Value = mBasicPhase.Pressure * 1000; //this mega
         Phs.Temperature.Value = mBasicPhase.Temperature;
-        Phs.PhaseType = mBasicPhase.PhaseType;
+        Phs.PhaseType = ToPhaseType( mBasicPhase.PhaseType );
         Phs.MolarFraction.Value = mBasicPhase.PhaseFraction;
 
         if( Phs.PhaseType == PhaseType.Vapour )
@@ -1014,6 +1103,71 @@ namespace BelneLia.Hydraulics.PropertyUtilities
       catch( Exception e )
       {
         throw new Exception( "EvaluatePhaseProperties failed. ", e );
+      }
+    }
+
+    /// <summary>
+    /// Writes the engine's equilibrium phases (those with a fraction) into the stream after a flash,
+    /// with their properties when isFullSet, and updates the overall phase from them.
+    /// </summary>
+    protected void UpdateStream( IFlowStream Stream, bool isFullSet )
+    {
+      IBasicPhase[] EqPhases = new IBasicPhase[ 3 ];
+      IBasicPhase EqPhase = null;
+      int i = ( int )ERROR.INIT;
+      int iCount = 0;
+      bool bVapour = false;
+      bool bLiquid = false;
+      bool bAqueous = false;
+
+      try
+      {
+        for( i = 0; i < 3; i++ )
+        {
+          EqPhase = mPhaseCollection.GetEquilibriumPhase( i ) as IBasicPhase;
+
+          if( EqPhase.PhaseFraction > 0.0 )
+          {
+            EqPhases[ iCount++ ] = EqPhase;
+            bVapour |= ToPhaseType( EqPhase.PhaseType ) == PhaseType.Vapour;
+            bLiquid |= ToPhaseType( EqPhase.PhaseType ) == PhaseType.Liquid;
+            bAqueous |= ToPhaseType( EqPhase.PhaseType ) == PhaseType.Aqueous;
+          }
+        }
+
+        CheckStreamPhases( Stream, iCount, bVapour, bLiquid, bAqueous );
+
+        for( i = 0; i < iCount; i++ )
+        {
+          mBasicPhase = EqPhases[ i ];
+          EvaluatePhaseProperties( Stream, i + 1, isFullSet );
+        }
+
+        UpdateOverallPhase( Stream, iCount );
+      }
+      catch( Exception e )
+      {
+        throw new Exception( "UpdateStream failed. ", e );
+      }
+    }
+
+    /// <summary>
+    /// The stream's phase type of an engine phase type.
+    /// </summary>
+    protected static PhaseType ToPhaseType( tagPhaseTypeEnum EngineType )
+    {
+      switch( EngineType )
+      {
+        case tagPhaseTypeEnum.Vapour:
+          return ( PhaseType.Vapour );
+        case tagPhaseTypeEnum.PHASETYPEENUM_LIQUID:
+          return ( PhaseType.Liquid );
+        case tagPhaseTypeEnum.Aqueous:
+          return ( PhaseType.Aqueous );
+        case tagPhaseTypeEnum.PHASETYPEENUM_TOTALMOLAR:
+          return ( PhaseType.Overall );
+        default:
+          return ( PhaseType.UnknownPhase );
       }
     }
 

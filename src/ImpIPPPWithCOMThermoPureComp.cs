@@ -348,7 +348,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                         }
                         // The change notice is raised last, after the models and interaction
                         // parameters are in place.
-                        mPropertyManager.HasModified(NotifyChange.kModified);
+                        mPropertyManager.HasModified(NotifyChange.NOTIFYCHANGE_PM);
                     }
                     else
                     {
@@ -725,7 +725,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                         {
                             mgr.SetDefaultPropertyMethodCreateObject(prop, (short)PackageType.HydrocarbonPkg, className, mCompoundCollection, mDatabasePath, mIPM);
                         }
-                        mPropertyManager.HasModified(NotifyChange.kModified);
+                        mPropertyManager.HasModified(NotifyChange.NOTIFYCHANGE_PM);
                     }
                     else
                     {

@@ -4,8 +4,6 @@ using System.Runtime.InteropServices;
 
 using SLM;
 
-using BelneLia.Hydraulics.SaveRestore;
-
 using BelneLia.Interop.ZenrevikEstimator;
 
 namespace BelneLia.Hydraulics.PropertyUtilities

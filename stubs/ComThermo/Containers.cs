@@ -421,7 +421,14 @@ namespace BelneLia.Interop.ThContainers
 		internal COTHPropertyEnumerationRegistryClass Registry;
 		internal COTHCompoundCollectionClass Compounds;
 		internal COTHPhase Total;
-		internal COTHPhase[] Equilibrium = new COTHPhase[0];
+		internal COTHPhase[] Equilibrium;
+
+		/// <summary>Until Finalize binds compounds, the collection holds a total and three equilibrium phases without compounds.</summary>
+		public COTHPhaseCollectionClass()
+		{
+			Total = new COTHPhase(this, 0);
+			Equilibrium = new[] { new COTHPhase(this, 0), new COTHPhase(this, 0), new COTHPhase(this, 0) };
+		}
 
 		public void RegisterProperties(IPropertyEnumerationRegistry registry)
 		{
@@ -436,7 +443,7 @@ namespace BelneLia.Interop.ThContainers
 			if (Registry == null)
 				throw new InvalidOperationException("Phase properties are not registered");
 			Compounds = (COTHCompoundCollectionClass)compounds;
-			Total = new COTHPhase(this, Compounds.NumberOfCompounds) { PhaseType = tagPhaseTypeEnum.PHASETYPEENUM_TOTALMOLAR };
+			Total = new COTHPhase(this, Compounds.NumberOfCompounds);
 			Equilibrium = new COTHPhase[maxPhases];
 			for (int i = 0; i < maxPhases; i++)
 				Equilibrium[i] = new COTHPhase(this, Compounds.NumberOfCompounds);
