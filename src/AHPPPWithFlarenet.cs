@@ -211,15 +211,86 @@ namespace BelneLia.Hydraulics.PropertyUtilities
 			}
 		}
 
+		public override double CalculateBubblePoint(IFlowStream Stream, double Pressure)
+		{
+			try
+			{
+				// A PV flash at vapour fraction 0 gives the temperature at which the first vapour
+				// appears.
+				return calculatAPropertyByFlashing(Stream, PhaseType.Overall, FlashType.PVFlash, Pressure, 0.0, PropertyType.Temperature);
+			}
+			catch(Exception ex)
+			{
+				throw new Exception("CalculateBubblePoint failed. ", ex);
+			}
+		}
+
+		public override double CalculateDewPoint(IFlowStream Stream, double Pressure)
+		{
+			try
+			{
+				// A vapour fraction of 1.0 gives the temperature at which the last liquid condenses.
+				return calculatAPropertyByFlashing(Stream, PhaseType.Overall, FlashType.PVFlash, Pressure, 1.0, PropertyType.Temperature);
+			}
+			catch(Exception ex)
+			{
+				throw new Exception("CalculateDewPoint failed. ", ex);
+			}
+		}
+
+		public override double CalculateProperty(IFlowStream Stream, PropertyType RT, PhaseType PT, FlashType FT, double data1, double data2)
+		{
+			try
+			{
+				return calculatAPropertyByFlashing(Stream, PT, FT, data1, data2, RT);
+			}
+			catch(Exception ex)
+			{
+				throw new Exception("Calculate Property Failure", ex);
+			}
+		}
+
+		public override double CalculateSurfaceTension(IFlowStream Stream, PhaseType PT, FlashType FT, double data1, double data2)
+		{
+			try
+			{
+				return calculatAPropertyByFlashing(Stream, PT, FT, data1, data2, PropertyType.SurfaceTension);
+			}
+			catch(Exception ex)
+			{
+				throw new Exception("CalculateSurfaceTension failed. ", ex);
+			}
+		}
+
 		/// <summary>
-		/// Runs Check when the stream differs from the last one flashed or when mChangedComps is
-		/// false. The true argument then disables further checks until Check runs again without it.
+		/// Flashes a copy of the stream, so the caller's stream keeps its state, and reads the
+		/// property from the requested phase. A vapour has no surface tension (0); the overall
+		/// phase's is that of the stream's liquid, which the flash gets from SurfTenLiquid.
+		/// </summary>
+		private double calculatAPropertyByFlashing(IFlowStream stream, PhaseType pt, FlashType ft, double data1, double data2, PropertyType proptype)
+		{
+			Check(stream);
+			IFlowStream copy=(IFlowStream)stream.Clone();
+			DoFlash(copy, ft, data1, data2);
+			if(proptype!=PropertyType.SurfaceTension)
+				return copy.GetPhaseByType(pt).GetProperty(proptype);
+			if(pt==PhaseType.Vapour)
+				return 0.0;
+			if(pt==PhaseType.Overall)
+				return copy.CombinedLiquidPhase.SurfaceTension.Value;
+			return copy.GetPhaseByType(pt).SurfaceTension.Value;
+		}
+
+		/// <summary>
+		/// Runs Check when the stream differs from the last one flashed or when ChangedComponentsAction
+		/// asks for a check on every flash. The true argument then disables further checks until
+		/// Check runs again without it.
 		/// </summary>
 		public override void FlashStream(IFlowStream Stream, FlashType FT, double data1, double data2)
 		{
 			try
 			{
-				if(Stream.StreamID!=mLastStreamID||mChangedComps==false)
+				if(Stream.StreamID!=mLastStreamID||mChangedComps==ChangedComponentsActionEnum.AlwaysCheckForIdenticalStreamId)
 					Check(Stream, true);
 				ReflashStreamWithSameComposition(Stream,FT,data1,data2);
 			}
