@@ -68,6 +68,8 @@ namespace PropertyUtilities.Tests
 		internal static AHPPPWithFlarenet Package(IFlowStream s) => Package<AHPPPWithFlarenet>(s);
 	}
 
+	// The engine keeps one component set for the whole process: tests that open it run one at a time.
+	[Collection("FnCalc32")]
 	public class FlarenetTests
 	{
 		const double P = 2e6, T = 300.0;

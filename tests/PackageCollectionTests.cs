@@ -4,6 +4,7 @@ using Xunit;
 
 namespace PropertyUtilities.Tests
 {
+	[Collection("FnCalc32")]
 	public class PackageCollectionTests
 	{
 		[Fact]
@@ -46,6 +47,7 @@ namespace PropertyUtilities.Tests
 			Assert.Equal("Index larger than count", Assert.Throws<Exception>(() => collection.getIPPP(1)).Message);
 			Assert.Equal("Index larger than count", Assert.Throws<Exception>(() => collection.getStream(1)).Message);
 			Assert.Equal("Index larger than count", Assert.Throws<Exception>(() => collection.DeleteWithIndex(1)).Message);
+			Assert.Throws<ArgumentOutOfRangeException>(() => collection.DeleteWithIndex(-1));
 			Assert.Equal(1, collection.Count);
 		}
 
