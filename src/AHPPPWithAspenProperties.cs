@@ -6,7 +6,6 @@ using System.Runtime.InteropServices;
 using BelneLia.Hydraulics;
 using BelneLia.Hydraulics.PropertyUtilities;
 using BelneLia.Components.Utilities;
-using BelneLia.Thermo.ThermoContainers;
 using Microsoft.Win32;
 
 namespace BelneLia.Hydraulics.PropertyUtilities
@@ -191,10 +190,10 @@ namespace BelneLia.Hydraulics.PropertyUtilities
         {
             try
             {
-                // Validation runs only when the stream changes or no component change is recorded.
-                // Check(Stream, true) then sets mCheckDisable, so later Check(Stream, Disable)
+                // Validation runs only when the stream changes or the action asks to check the same
+                // stream again. Check(Stream, true) then sets mCheckDisable, so later Check(Stream, Disable)
                 // calls skip validation until the flag is cleared.
-                if ((Stream.StreamID != mLastStreamID) || (mChangedComps == ChangedComponents.None))
+                if ((Stream.StreamID != mLastStreamID) || (mChangedComps == ChangedComponentsActionEnum.AlwaysCheckForIdenticalStreamId))
                 {
                     Check(Stream, true);
                 }
@@ -1070,7 +1069,8 @@ namespace BelneLia.Hydraulics.PropertyUtilities
 
         /// <summary>
         /// Fills the derived properties of one phase. Which groups are computed depends on
-        /// flashLevel, and the thresholds are ordered PT, then PH, then PS.
+        /// flashLevel: transport above Thermal, sonic velocity above ThermalAndTransport, and
+        /// derivatives above PlusSonicVelocity.
         /// </summary>
         private unsafe void calculatePhaseProperties(IPhase phs, double t, double p, double* moleFrac)
         {
@@ -1102,8 +1102,8 @@ namespace BelneLia.Hydraulics.PropertyUtilities
             CALCULATEPROPERTY(ref ptyp, ref proptypeint, ref t, ref p, moleFrac, ref outval, ref existing_base, ref err_status);
             phs.Cp.Value = outval / molwt;
 
-            // Transport properties are computed only above the PT level.
-            if (flashLevel > FlashLevel.FlashPT)
+            // Transport properties are computed only above the Thermal level.
+            if (flashLevel > FlashCalculationLevelEnum.Thermal)
             {
                 // Viscosity
 
@@ -1118,7 +1118,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                 phs.Conductivity.Value = outval;
             }
 
-            if (flashLevel > FlashLevel.FlashPH)
+            if (flashLevel > FlashCalculationLevelEnum.ThermalAndTransport)
             {
                 // Sound Speed
 
@@ -1127,7 +1127,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                 phs.SonicVelocity.Value = outval;
             }
 
-            if (flashLevel > FlashLevel.FlashPS)
+            if (flashLevel > FlashCalculationLevelEnum.PlusSonicVelocity)
             {
                 // Derivatives
 
