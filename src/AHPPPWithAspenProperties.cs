@@ -191,8 +191,8 @@ namespace BelneLia.Hydraulics.PropertyUtilities
             try
             {
                 // Validation runs only when the stream changes or the action asks to check the same
-                // stream again. Check(Stream, true) then sets mCheckDisable, so later Check(Stream, Disable)
-                // calls skip validation until the flag is cleared.
+                // stream again. Check(Stream, true) then sets mCheckDisable, so later
+                // Check(Stream, Disable) calls skip validation until the flag is cleared.
                 if ((Stream.StreamID != mLastStreamID) || (mChangedComps == ChangedComponentsActionEnum.AlwaysCheckForIdenticalStreamId))
                 {
                     Check(Stream, true);

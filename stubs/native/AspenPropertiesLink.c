@@ -125,6 +125,8 @@ void DOFLASH(int *flashType, double *spec1, double *spec2, const double *moleFra
 	*liquidMoleFrac = *calculatedPhases == 2 || force || lastliq <= 0 ? 1 : st.beta[FL_L] / lastliq;
 	for (int j = 0; j < 4; j++)
 		fl_phase(&sys, j > 0, st.T, st.P, x[j], &last[j]);
+	if (!force && lastliq > 0)	/* the liquids together have the entropy of the two liquids */
+		last[1].s = (st.beta[FL_L] * last[2].s + st.beta[FL_W] * last[3].s) / lastliq;
 	*h = st.beta[FL_V] * last[0].h + (force == 2 ? last[1].h
 		: st.beta[FL_L] * last[2].h + st.beta[FL_W] * last[3].h);
 	*error = 0;
