@@ -1030,6 +1030,10 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                 if (rescreenData)
                 {
                     this.ScreenData();
+                    // ScreenData moves the brackets and may insert grid values, so the point is
+                    // found again.
+                    lclxIndex = this.lclxData.Find(xValue);
+                    lclyIndex = this.lclyData.Find(yValue);
                 }
                 // DoInterpolation reads the axis brackets left by the last Find call. A Find on
                 // either axis between these lines would move the bracket.
@@ -2776,7 +2780,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                 if ((j >= -3) && (j <= -1))
                 {
                     //  add bubble point to table if it is in the range; a negative value means no bubble point was found
-                    if ((tmpX[i] >= 0) && ((this.lclyData[this.lclyData.LoBracket] * 1.05) < tmpX[i]) && (tmpX[i] < (this.lclyData[this.lclyData.HiBracket] * 0.95)))
+                    if ((j == -1) && (tmpX[i] >= 0) && ((this.lclyData[this.lclyData.LoBracket] * 1.05) < tmpX[i]) && (tmpX[i] < (this.lclyData[this.lclyData.HiBracket] * 0.95)))
                         this.ExtendYdata(tmpX[i]);
                 }
                 else if (j != 0)
@@ -2793,7 +2797,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                 if ((j >= -3) && (j <= -1))
                 {
                     //  add dew point to table if it is in the range; a negative value means no dew point was found
-                    if ((tmpY[i] >= 0) && ((this.lclyData[this.lclyData.LoBracket] * 1.05) < tmpY[i]) && (tmpY[i] < (this.lclyData[this.lclyData.HiBracket] * 0.95)))
+                    if ((j == -1) && (tmpY[i] >= 0) && ((this.lclyData[this.lclyData.LoBracket] * 1.05) < tmpY[i]) && (tmpY[i] < (this.lclyData[this.lclyData.HiBracket] * 0.95)))
                         this.ExtendYdata(tmpY[i]);
                 }
                 else if (j != 0)
@@ -3980,6 +3984,9 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                     if (!(temp is AHPPPWithAspenProperties))
                     {
                         pIPPPCom = temp as IPPPWithCOMThermoBase;
+                        // A package made with the default constructor is started here, after
+                        // createIPPP has handed it the licence cookie, so it meets the licence check.
+                        pIPPPCom.Initialise();
                         //
                         // Specify the Property Package Type or set as the default i.e. PengRobinson
                         //
