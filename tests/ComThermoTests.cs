@@ -12,7 +12,7 @@ namespace PropertyUtilities.Tests
 		const double P = 3e6, T = 300;
 
 		// Methane, propane and n-hexane (COMThermo ids 1, 3, 8) at 60/25/15 mol%.
-		static FlowStream Feed()
+		internal static FlowStream Feed()
 		{
 			var s = new FlowStream();
 			IPhase p = s.GetPhaseByID(0);

@@ -13,19 +13,7 @@ namespace PropertyUtilities.Tests
 	{
 		static readonly double[] Ps = { 2e6, 3e6, 4e6 }, Ts = { 280, 300, 320 };
 
-		// Methane, propane and n-hexane (COMThermo ids 1, 3, 8) at 60/25/15 mol%.
-		static FlowStream Feed()
-		{
-			var s = new FlowStream();
-			IPhase p = s.GetPhaseByID(0);
-			p.AddNewComponent(1, "", 16.043);
-			p.AddNewComponent(3, "", 44.097);
-			p.AddNewComponent(8, "", 86.177);
-			double[] x = { 0.6, 0.25, 0.15 };
-			for (int i = 0; i < 3; i++)
-				p.ComponentMoleFractions[i].Value = x[i];
-			return s;
-		}
+		static FlowStream Feed() => ComThermoTests.Feed();
 
 		static ImpIPPPWithCOMThermoPureComp PureComp(IFlowStream s) => new ImpIPPPWithCOMThermoPureComp(s, PropertyPackage.PengRobinson);
 
