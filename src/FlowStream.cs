@@ -854,7 +854,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
         {
             // Black oil streams take the longer copy, which also carries the viscosity points and
             // the black oil values.
-            if (isBlackOil)
+            if (IsBlackOil)
                 return this.CloneBO();
 
             // The constructor draws a random ID, and that ID is replaced just below with this
