@@ -32,9 +32,8 @@ namespace BelneLia.Hydraulics.MathLibrary
 			double xhigh = xmax;
 			double ylow = func(xlow);
 			double yhigh = func(xhigh);
-			// The interior point sits 1% above xmin, so for xmin of 10 it is 10.1; with xmin of
-			// zero it equals xmin.
-			double xbar = 1.01 * xmin;
+			// The interior point sits 1% of the bracket above xmin.
+			double xbar = xmin + 0.01 * (xmax - xmin);
 			double ybar = func(xbar);
 			// Function rising just past xmin is taken to mean the minimum is at xmin itself.
 			if (ybar > ylow)
