@@ -264,21 +264,25 @@ namespace BelneLia.Hydraulics.PropertyUtilities
 
 		/// <summary>
 		/// Flashes a copy of the stream, so the caller's stream keeps its state, and reads the
-		/// property from the requested phase. A vapour has no surface tension (0); the overall
-		/// phase's is that of the stream's liquid, which the flash gets from SurfTenLiquid.
+		/// property from the requested phase, which the flash must have found. A vapour has no
+		/// surface tension (0); the overall phase's is that of the stream's liquid, which the flash
+		/// gets from SurfTenLiquid.
 		/// </summary>
 		private double calculatAPropertyByFlashing(IFlowStream stream, PhaseType pt, FlashType ft, double data1, double data2, PropertyType proptype)
 		{
 			Check(stream);
 			IFlowStream copy=(IFlowStream)stream.Clone();
 			DoFlash(copy, ft, data1, data2);
-			if(proptype!=PropertyType.SurfaceTension)
-				return copy.GetPhaseByType(pt).GetProperty(proptype);
-			if(pt==PhaseType.Vapour)
+			IPhase phase=copy.GetPhaseByType(pt);
+			if(proptype==PropertyType.SurfaceTension&&pt==PhaseType.Vapour)
 				return 0.0;
+			if(pt!=PhaseType.Overall&&(phase==null||!(phase.MolarFraction.Value>0.0)))
+				throw new Exception("No "+pt.ToString()+" phase at the flash conditions.");
+			if(proptype!=PropertyType.SurfaceTension)
+				return phase.GetProperty(proptype);
 			if(pt==PhaseType.Overall)
 				return copy.CombinedLiquidPhase.SurfaceTension.Value;
-			return copy.GetPhaseByType(pt).SurfaceTension.Value;
+			return phase.SurfaceTension.Value;
 		}
 
 		/// <summary>

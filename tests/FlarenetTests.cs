@@ -144,6 +144,9 @@ namespace PropertyUtilities.Tests
 			Assert.Equal(liq.SurfaceTension.Value, pkg.CalculateSurfaceTension(s, PhaseType.Liquid, FlashType.PTFlash, P, T), 12);
 			Assert.Equal(liq.SurfaceTension.Value, pkg.CalculateSurfaceTension(s, PhaseType.Overall, FlashType.PTFlash), 12);
 			Assert.Equal(0.0, pkg.CalculateSurfaceTension(s, PhaseType.Vapour, FlashType.PTFlash, P, T));
+			// Below the bubble point there is no vapour to read; its surface tension stays 0.
+			Assert.Contains("No Vapour phase", Assert.Throws<Exception>(() => pkg.CalculateProperty(s, PropertyType.Density, PhaseType.Vapour, FlashType.PTFlash, P, tb - 0.5)).InnerException.Message);
+			Assert.Equal(0.0, pkg.CalculateSurfaceTension(s, PhaseType.Vapour, FlashType.PTFlash, P, tb - 0.5));
 
 			Assert.Equal(T, s.GetPhaseByID(0).Temperature.Value);
 			Assert.Equal(P, s.GetPhaseByID(0).Pressure.Value);
