@@ -84,6 +84,9 @@ namespace PropertyUtilities.Tests
 			pkg.ReflashStreamWithSameComposition(s, FlashType.PTFlash, P, 330);
 			Assert.Equal(330, s.GetPhaseByID(0).Temperature.Value, 6);
 			Assert.True(Ph(s, PhaseType.Vapour).MolarFraction.Value > vf);
+			// The engine's liquid Cv stays between 0 and Cp at high pressure too.
+			pkg.FlashStream(s, FlashType.PTFlash, 3e7, T);
+			Assert.True(Ph(s, PhaseType.Liquid).Cv.Value > 0 && Ph(s, PhaseType.Liquid).Cv.Value < Ph(s, PhaseType.Liquid).Cp.Value);
 		}
 
 		[Fact]

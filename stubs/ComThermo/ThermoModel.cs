@@ -55,10 +55,14 @@ namespace BelneLia.Interop.ThContainers
 		public double T, P;
 		public bool Liquid;
 		public VolumeMethod Volume;
+		/// <summary>The liquid compressibility held by a state that At moved to, so the derivatives
+		/// take it as constant; NaN computes it from the state.</summary>
+		public double Kappa = double.NaN;
 
 		public PhaseState At(double t, double p)
 		{
-			return new PhaseState { C = C, X = X, T = t, P = p, Liquid = Liquid, Volume = Volume };
+			double kappa = Volume == VolumeMethod.IdealGas ? double.NaN : ThermoModel.LiquidCompressibility(this);
+			return new PhaseState { C = C, X = X, T = t, P = p, Liquid = Liquid, Volume = Volume, Kappa = kappa };
 		}
 	}
 
@@ -146,9 +150,12 @@ namespace BelneLia.Interop.ThContainers
 		public static double Cp(PhaseState s) { return Sum(s, c => IdealCp(c, s.T)); }
 
 		/// <summary>Liquid isothermal compressibility, 1/kPa: grows with the reduced temperature and
-		/// keeps Cp - Cv below half of Cp.</summary>
-		static double LiquidCompressibility(PhaseState s)
+		/// keeps Cp - Cv below half of Cp. A state moved by At keeps the one it was moved from, else
+		/// dV/dT would take its change with T, times P - P0, and Cv could turn negative.</summary>
+		internal static double LiquidCompressibility(PhaseState s)
 		{
+			if (!double.IsNaN(s.Kappa))
+				return s.Kappa;
 			double h = 1e-3 * s.T;
 			double v = Sum(s, c => SaturatedVolume(c, s.T, s.Volume));
 			double alpha = (Sum(s, c => SaturatedVolume(c, s.T + h, s.Volume)) - Sum(s, c => SaturatedVolume(c, s.T - h, s.Volume))) / (2 * h * v);
