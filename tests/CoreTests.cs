@@ -201,6 +201,9 @@ namespace PropertyUtilities.Tests
 			Assert.Equal(0.8, clone.GetPhaseByType(PhaseType.Vapour).ComponentMoleFractions[0].Value);
 			s.GetPhaseByID(2).Temperature.Value = 350;
 			Assert.Equal(300, clone.GetPhaseByID(2).Temperature.Value);
+			// A black-oil stream whose flows were set by value clones with its black-oil data.
+			var bo = (FlowStream)BlackOil(60, 30, 10, 0.8, 0.7, 1.02).Clone();
+			Assert.True(bo.IsBlackOil && bo.OilMassFlowrate.Value == 60 && bo.OilGravity.Value == 0.8);
 
 			var updated = new FlowStream();
 			updated.UpdateStreamByValue(s);
@@ -492,6 +495,8 @@ namespace PropertyUtilities.Tests
 
 			var golden = new GoldenMinimumFinder();
 			Assert.Equal(3, golden.FindMinimum(1, 10, x => (x - 3) * (x - 3)), 3);
+			Assert.Equal(2, golden.FindMinimum(0, 5, x => (x - 2) * (x - 2)), 3);
+			Assert.Equal(2, golden.FindMinimum(-2, 5, x => (x - 2) * (x - 2)), 3);
 			// The upper end is pushed out until the function rises again.
 			Assert.Equal(12, golden.FindMinimum(1, 10, x => (x - 12) * (x - 12)), 3);
 			Assert.Equal(1, golden.FindMinimum(1, 10, x => x));
