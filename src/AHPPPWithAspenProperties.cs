@@ -99,6 +99,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                 StringBuilder file = new StringBuilder(fileName);
 
                 INITFROMPDFFILE(file, file.Length);
+                refStream = null;
 
                 getComponents(stream);
             }
@@ -117,6 +118,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
             try
             {
                 initDefaults();
+                refStream = null;
                 getComponents(stream);
             }
             catch (Exception e)
@@ -239,7 +241,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                             // which is logged.
                             if (data2 != check)
                             {
-                                if (Math.Abs(data2) > check)
+                                if (Math.Abs(data2) > Math.Abs(check))
                                 {
                                     if (Math.Abs((check - data2) / data2) > 1E-3)
                                     {
@@ -355,8 +357,8 @@ namespace BelneLia.Hydraulics.PropertyUtilities
         {
             try
             {
-                // The reference stream is built once from the engine and reused. A later
-                // InitFromFile with a different definition does not rebuild it.
+                // The reference stream is built once from the engine and reused until InitFromFile
+                // or LinkedFromHysys drops it, so a new definition is checked against its own list.
                 if (refStream == null)
                 {
                     refStream = new FlowStream();
@@ -466,7 +468,8 @@ namespace BelneLia.Hydraulics.PropertyUtilities
 
         /// <summary>
         /// Computes a single property by flashing locally, without writing results back to the
-        /// stream. PT requests skip the flash entirely and use the given T and P.
+        /// stream. PT requests flash only for enthalpy, entropy, molecular weight and density; the
+        /// other properties use the given T and P.
         /// </summary>
         private double calculatAPropertyByFlashing(IFlowStream stream, PhaseType pt, FlashType ft, double data1, double data2, PropertyType proptype)
         {
@@ -600,11 +603,11 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                     // Perform Flash calculation
                     // Do we need to do a flash? 
 
-                    if (flashtype != 2)
+                    if ((flashtype != 2) || (proptype == PropertyType.Enthalpy) || (proptype == PropertyType.Entropy) || (proptype == PropertyType.MolecularWeight) || (proptype == PropertyType.Density))
                     {
-                        // This runs only for non-PT flashes. For PT, temperature and pressure come
-                        // from the specs, while h, the phase fractions and the fraction arrays
-                        // stay zero.
+                        // A PT request flashes only for the properties read from the flash
+                        // results below. Otherwise temperature and pressure come from the specs,
+                        // while h, the phase fractions and the fraction arrays stay zero.
                         DOFLASH(ref flashtype, ref spec1, ref spec2, mf_ptr, ref prevTimeCalcPhases,
                                 ref prevTimeWhichPhase, ref temperature, ref pressure, ref h, ref vf,
                                 ref lf, lf_ptr, l1f_ptr, l2f_ptr, vf_ptr, vlk_ptr, vlk2_ptr, ref existing_base, ref error);
@@ -681,6 +684,19 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                                     outval = XMWV;
                                 else if (proptype == PropertyType.Density)
                                     outval = XMWV / VV;
+                            }
+                            else if (pt == PhaseType.Overall)
+                            {
+                                // The overall phase: the flash's molar enthalpy, and the vapour
+                                // and the liquid weighted by the vapour fraction.
+                                if (proptype == PropertyType.Enthalpy)
+                                    outval = h / molwt;
+                                else if (proptype == PropertyType.Entropy)
+                                    outval = (vf * SV + (1 - vf) * SL) / molwt;
+                                else if (proptype == PropertyType.MolecularWeight)
+                                    outval = molwt;
+                                else if (proptype == PropertyType.Density)
+                                    outval = molwt / (vf * VV + (1 - vf) * VL);
                             }
                             else if (mCalculatedPhases != CalculatedPhasesEnum.VapourLiquidLiquid)
                             {
@@ -1171,6 +1187,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                 // The engine directory is prepended so it is searched before other PATH entries.
                 // Each call prepends it again, so PATH grows with every initialisation.
                 string prop_dir = rk.GetValue("ASPTOP").ToString() + "\\Xeq\\";
+                rk.Close();
                 string oldpath = System.Environment.GetEnvironmentVariable("PATH");
 
                 string newpath = prop_dir + ";" + oldpath;
@@ -1199,6 +1216,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                 }
 
                 string prop_dir = rk.GetValue("OOMFTOP").ToString() + "\\Xeq\\";
+                rk.Close();
                 string oldpath = System.Environment.GetEnvironmentVariable("PATH");
 
                 string newpath = prop_dir + ";" + oldpath;

@@ -127,6 +127,19 @@ void DOFLASH(int *flashType, double *spec1, double *spec2, const double *moleFra
 		fl_phase(&sys, j > 0, st.T, st.P, x[j], &last[j]);
 	if (!force && lastliq > 0)	/* the liquids together have the entropy of the two liquids */
 		last[1].s = (st.beta[FL_L] * last[2].s + st.beta[FL_W] * last[3].s) / lastliq;
+	if (force == 2) {		/* so has one liquid that holds water: its water apart */
+		double hc[FL_MAXC], wat[FL_MAXC], xw = 0;
+		fl_props a, b;
+		for (int i = 0; i < sys.nc; i++) {
+			hc[i] = sys.c[i].water ? 0 : liquidMF[i];
+			wat[i] = sys.c[i].water ? liquidMF[i] : 0;
+			xw += wat[i];
+		}
+		fl_phase(&sys, 1, st.T, st.P, hc, &a);
+		fl_phase(&sys, 1, st.T, st.P, wat, &b);
+		if (xw > 0 && xw < 1)
+			last[1].s = last[2].s = last[3].s = (1 - xw) * a.s + xw * b.s;
+	}
 	*h = st.beta[FL_V] * last[0].h + (force == 2 ? last[1].h
 		: st.beta[FL_L] * last[2].h + st.beta[FL_W] * last[3].h);
 	*error = 0;
