@@ -333,7 +333,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
 							calcvalue=Stream.GetPhaseByID(0).Enthalpy.Value;
 							if(data2!=calcvalue)
 							{
-								if(Math.Abs(data2)>calcvalue)
+								if(Math.Abs(data2)>Math.Abs(calcvalue))
 								{
 									if(Math.Abs((calcvalue-data2)/data2)>0.001) 
 										LogMessage(MessageLogType.ERROR, "Inaccurate PH Flash");
@@ -546,11 +546,12 @@ namespace BelneLia.Hydraulics.PropertyUtilities
 					break;
 			}
 
-			// On a nonzero return the stream keeps its previous phase values, and no exception is
-			// raised here.
-			if(kk==0) 
-				ExtractFlashResults(Stream, ptK, adPa, compf, compv, compl, compw, compm, 
-					phase, phf, hv, sv, cv, dv, mw);
+			// A nonzero return is a failed flash: it throws, and the stream keeps its previous phase
+			// values.
+			if(kk!=0)
+				throw new Exception("Flash failed in Flarenet. Error "+kk.ToString());
+			ExtractFlashResults(Stream, ptK, adPa, compf, compv, compl, compw, compm, 
+				phase, phf, hv, sv, cv, dv, mw);
 		}
 		/// <summary>
 		/// A phase exists only if its fraction is strictly positive. Native values are scaled by

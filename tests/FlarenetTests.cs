@@ -116,6 +116,11 @@ namespace PropertyUtilities.Tests
 			Assert.Equal(0.5, s3.GetPhaseByType(PhaseType.Vapour).MolarFraction.Value, 6);
 			double tb = pkg.CalculateBubblePoint(s3, P), td = pkg.CalculateDewPoint(s3, P);
 			Assert.InRange(s3.GetPhaseByID(0).Temperature.Value, tb + 1, td - 1);
+
+			// an enthalpy the engine cannot reach fails the flash and leaves the stream as it was
+			double h3 = s3.GetPhaseByID(0).Enthalpy.Value;
+			Assert.Throws<Exception>(() => pkg.FlashStream(s3, FlashType.PHFlash, P, 1e9));
+			Assert.Equal(h3, s3.GetPhaseByID(0).Enthalpy.Value);
 		}
 
 		[Fact]
