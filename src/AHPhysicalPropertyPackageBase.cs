@@ -1566,7 +1566,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
         /// </summary>
         private void AdjustEquilibriumPhases2(IFlowStream Stream)
         {
-            CombinationMethodForLiquidPhases combOri = CombinationMethodForLiquidPhases.DoNotCombine;
+            CombinationMethodForLiquidPhases combOri = this.mCM;
             int i = 0;
             int n = 0;
             IPhase aphase = null;
@@ -1588,7 +1588,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                     if (tst[0] != PhaseType.Vapour && tst[1] != PhaseType.Vapour)
                     {
                         // mCM is swapped temporarily so that CombinePhases uses the water-oil
-                        // method. If CombinePhases throws, the original setting is not restored.
+                        // method. If CombinePhases throws, the catch below restores it.
                         combOri = this.mCM;
                         this.mCM = CombinationMethodForLiquidPhases.HysysMethodForWater_Oil;
 
@@ -1689,7 +1689,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
             }
             catch (Exception E)
             {
-
+                this.mCM = combOri;
                 throw new Exception("AdjustEquilibriumPhases2", E);
 
             }
@@ -1702,7 +1702,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
         /// </summary>
         private void AdjustEquilibriumPhases3(IFlowStream Stream)
         {
-            CombinationMethodForLiquidPhases combOri = CombinationMethodForLiquidPhases.DoNotCombine;
+            CombinationMethodForLiquidPhases combOri = this.mCM;
             int i = 0;
             int[] liqIdx = new int[2];
             int n = 0;
@@ -1775,7 +1775,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
             }
             catch (Exception E)
             {
-
+                this.mCM = combOri;
                 throw new Exception("AdjustEquilibriumPhases3", E);
 
             }
@@ -1797,7 +1797,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                         name = "Enthalpy";
                         break;
                     case PropertyType.Entropy:
-                        name = "Entrop";
+                        name = "Entropy";
                         break;
                     case PropertyType.Cp:
                         name = "Cp";
