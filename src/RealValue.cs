@@ -199,24 +199,23 @@ namespace BelneLia.Hydraulics.PropertyUtilities
 				return mValue;
 			}
 			// Assigning FEMPTY marks the value unknown and NaN marks it as an error; both skip the
-			// limit checks. An out-of-range value throws, but mValue has already been overwritten
-			// before the throw.
+			// limit checks. An out-of-range value throws and leaves the value and state as they
+			// were.
 			set
 			{
-				mValue = value;
-				if (mValue == RealValue.FEMPTY)
+				if (value == RealValue.FEMPTY)
 				{
 					mState = ValueState.vsUnknown;
 				}
 				else
 				
-				if (!Double.IsNaN(mValue))
+				if (!Double.IsNaN(value))
 				{
-					if (mValue < mLowLimit && mLowLimit != RealValue.FEMPTY)
+					if (value < mLowLimit && mLowLimit != RealValue.FEMPTY)
 					{
 						throw new Exception("Can't set a value less than its low limit.");
 					}
-					if (mValue > mHighLimit && mHighLimit != RealValue.FEMPTY)
+					if (value > mHighLimit && mHighLimit != RealValue.FEMPTY)
 					{
 						throw new Exception("Can't set a value higher than its high limit.");
 					}
@@ -226,6 +225,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
 				{
 					mState = ValueState.vsError;
 				}
+				mValue = value;
 
 			}
 		}
@@ -279,12 +279,12 @@ namespace BelneLia.Hydraulics.PropertyUtilities
 		}
 
 		/// <summary>
-		/// Both bounds are exclusive, and the check does not skip limits that are still FEMPTY,
-		/// unlike the Value setter.
+		/// Both bounds are exclusive, and a limit that is still FEMPTY is skipped, as in the Value
+		/// setter.
 		/// </summary>
 		public bool IsInRange(double data)
 		{
-			if (data > mLowLimit && data < mHighLimit)
+			if ((data > mLowLimit || mLowLimit == RealValue.FEMPTY) && (data < mHighLimit || mHighLimit == RealValue.FEMPTY))
 			{
 				return true;
 			}
