@@ -163,7 +163,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
 		{
 			try 
 			{
-				return new RealValueWithCallBack (this);
+				return this is RealValueWithEvent ? new RealValueWithEvent (this) : new RealValueWithCallBack (this);
 			}
 			catch (Exception ex)
 			{
