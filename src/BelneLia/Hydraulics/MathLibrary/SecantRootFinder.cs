@@ -110,10 +110,10 @@ namespace BelneLia.Hydraulics.MathLibrary
 					yh = ymax;
 					for(int sub=1; sub<25; ++sub)
 					{
-						// Scales the original minimum by (1 - ExpansionFactor)^sub; with 0.1 and
-						// sub = 2 that is xmin * 0.81, which moves toward zero for either sign of
-						// xmin.
-						xl = xmin * System.Math.Pow(1.0 - mExpansionFactor,sub);
+						// Scales the original minimum by (1 - ExpansionFactor)^sub, or by
+						// (1 + ExpansionFactor)^sub when it is negative, so it moves downward; with
+						// 0.1 and sub = 2 that is xmin * 0.81 or xmin * 1.21. A zero xmin stays.
+						xl = xmin * System.Math.Pow(xmin < 0.0 ? 1.0 + mExpansionFactor : 1.0 - mExpansionFactor,sub);
 						yl = func(xl);
 						if(yl * ymax <= 0.0)
 						{
@@ -175,13 +175,18 @@ namespace BelneLia.Hydraulics.MathLibrary
 					{
 						delta = xl - xtemp1;
 					}
+					else if ((xtemp1+delta) >= xh)
+					{
+						delta = xh - xtemp1;
+					}
 					xtemp2 = xtemp1;
 					ytemp1 = ytemp2;
 					xtemp1 = xtemp1 + delta;
 					ytemp2 = func(xtemp1);
-					// Relative step test, so a root at exactly zero makes this divide by zero; if
-					// the loop ends without meeting it, FEMPTY is returned.
-					if (System.Math.Abs(delta/xtemp1) < mAccuracy)
+					// Relative step test; a zero step also ends the search, as the relative test
+					// cannot pass for a root at exactly zero. If the loop ends without meeting
+					// it, FEMPTY is returned.
+					if (System.Math.Abs(delta/xtemp1) < mAccuracy || delta == 0.0)
 					{
 						root = xtemp1;
 						break;
