@@ -85,6 +85,8 @@ namespace PropertyUtilities.Tests
 			Assert.True(v.IsInRange(5));
 			Assert.Throws<Exception>(() => v.Value = 11);
 			Assert.Throws<Exception>(() => v.Value = -1);
+			Assert.Equal(5, v.Value);
+			Assert.True(new RealValue(3.0).IsInRange(3));
 			v.Value = 5;
 
 			var copy = new RealValue(7.0);
@@ -128,6 +130,10 @@ namespace PropertyUtilities.Tests
 			withEvent.Value = 2;
 			withEvent.Value = 3;
 			Assert.Equal(2, events);
+			Assert.Equal(5, calls);
+			// A clone keeps the event class: an unchanged value calls nothing.
+			var evClone = (RealValueWithEvent)withEvent.Clone();
+			evClone.Value = 3;
 			Assert.Equal(5, calls);
 		}
 
@@ -492,6 +498,9 @@ namespace PropertyUtilities.Tests
 			Assert.Equal(0.5, secant.FindRoot(1, 5, x => x - 0.5, BracketExpandType.ChangeBoth), 3);
 			Assert.Equal(FEMPTY, secant.FindRoot(1, 5, x => x - 10, BracketExpandType.DecreaseMinimum));
 			Assert.Equal(FEMPTY, secant.FindRoot(1, 5, x => x * x + 1, BracketExpandType.ChangeBoth));
+			// A step past the upper end is brought back in; a root at zero is found.
+			Assert.Equal(1, secant.FindRoot(0, 5, x => x * x * x - 1), 3);
+			Assert.Equal(0, secant.FindRoot(-1, 2, x => Math.Sin(x)), 6);
 
 			var golden = new GoldenMinimumFinder();
 			Assert.Equal(3, golden.FindMinimum(1, 10, x => (x - 3) * (x - 3)), 3);
