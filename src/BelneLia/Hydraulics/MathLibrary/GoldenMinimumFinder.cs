@@ -87,7 +87,7 @@ namespace BelneLia.Hydraulics.MathLibrary
 				if (System.Math.Abs(xhigh - xbar) > System.Math.Abs(xbar - xlow))
 				{
 					x1 = xbar;
-					x2 = xbar + c * (xbar - xlow);
+					x2 = xbar + c * (xhigh - xbar);
 				}
 				else
 				{
