@@ -422,7 +422,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                     // A changed species layout gets a new random ID, so later same-ID shortcuts do
                     // not treat this stream as identical to either input. The ID is not checked
                     // for uniqueness.
-                    System.Random r = new System.Random();
+                    System.Random r = FlowStream.rdm;
                     this.StreamID = r.Next();
                 }
                 if (AllCompFracsHaveSameSign == true)
