@@ -510,6 +510,9 @@ using BelneLia.Components.Utilities;
             dUDP.AssignFrom(refPhase.DerivativeOfInternalEnergyToPressure);
             dUdT.AssignFrom(refPhase.DerivativeOfInternalEnergyToTemperature);
             this.massFlowrate.AssignFrom(refPhase.MassFlowrate);
+            StagnationEnthalpy.AssignFrom(refPhase.StagnationEnthalpy);
+            volumeFlowrate.AssignFrom(refPhase.VolumeFlowrate);
+            volumeFraction.AssignFrom(refPhase.VolumeFraction);
          }
          catch(Exception er) {
             throw(er);
