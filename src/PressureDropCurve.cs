@@ -124,7 +124,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
 					dp = slope * massFlow + intercept;
 				}
 			}
-			else
+			else if (nPoints > 0)
 			{
 				// The bounding points could not be found
 
