@@ -39,8 +39,8 @@ namespace PropertyUtilities.Tests
 			var server = new CSecServer();
 			server.Load();
 			// A code the server has no text for is shown in hex and decimal; code 0 adds only the
-			// server name.
-			Assert.Equal("Configuration Flag: \"ForceServer\"\nServer: \"host2\" returned error: 0xFF 255\nServer: \"host3",
+			// quoted server name.
+			Assert.Equal("Configuration Flag: \"ForceServer\"\nServer: \"host2\" returned error: 0xFF 255\nServer: \"host3\"\n",
 				server.GenerateErrorMessageFromLastError("cfg:ForceServer on\r\nhost2 255\r\nhost3 0\r"));
 			Assert.Equal("", server.GenerateErrorMessageFromLastError(""));
 		}

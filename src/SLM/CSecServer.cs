@@ -457,8 +457,7 @@ namespace SLM {
 	 						
 								// int.Parse throws on a non-numeric code, and nothing in this
 								// method catches it, so malformed input escapes to the caller. A
-								// code of 0 adds only the server name, with no closing quote or
-								// newline.
+								// code of 0 adds only the quoted server name and a newline.
 								errcode = int.Parse(errorString);
 
 								if (errcode != 0)
@@ -486,6 +485,10 @@ namespace SLM {
 									}
 									
 									returnError += "\n";
+								}
+								else
+								{
+									returnError += "\"\n";
 								}
 							}
 						}
