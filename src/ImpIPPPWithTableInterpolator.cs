@@ -927,10 +927,12 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                 if ((lclxIndex != -1) && (lclyIndex != -1))
                 {
                     // A widened table is screened before lookup. ScreenData can insert more rows
-                    // and columns, but the map still matches the indices found above.
+                    // and columns, so the point is found again.
                     if (rescreenData)
                     {
                         this.ScreenData();
+                        lclxIndex = this.lclxData.Find(xValue);
+                        lclyIndex = this.lclyData.Find(yValue);
                     }
                     streamIndex = this.lclxy2item[lclxIndex, lclyIndex];
                     // A cell with no flashed stream reads -1 and returns null.
@@ -1145,6 +1147,8 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                 if (rescreenData)
                 {
                     this.ScreenData();
+                    lclxIndex = this.lclxData.Find(xValue);
+                    lclyIndex = this.lclyData.Find(yValue);
                 }
                 this.DoStreamInterpolation(workStream, xValue, lclxIndex, yValue, lclyIndex);
                 return;
@@ -2999,6 +3003,8 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                     if (rescreenData)
                     {
                         this.ScreenData();
+                        lclxIndex = this.lclxData.Find(xValue);
+                        lclyIndex = this.lclyData.Find(yValue);
                     }
                     //
                     // Set the drop in replacement stream

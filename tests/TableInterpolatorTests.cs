@@ -177,6 +177,24 @@ namespace PropertyUtilities.Tests
 		}
 
 		[Fact]
+		public void ModeOnLookupsAfterScreeningUseTheRequestedPoint()
+		{
+			FlowStream s = Feed();
+			var t = Table(PureComp(s), s, PropertyType.Pressure, Ps, 1e6, PropertyType.Temperature, Ts, 20);
+			t.Mode = true;
+			// Both axes are widened, and the screening then adds the dew points as rows below 460 K.
+			IPhase g = t.GetStream(5e6, 460).GetPhaseByID(0);
+			Assert.True(t.Ylength > 4);
+			Assert.Equal(5e6, g.Pressure.Value, 3);
+			Assert.Equal(460, g.Temperature.Value, 6);
+			// A property interpolated after a widening and screening comes from the cell that holds the point.
+			t = Table(PureComp(s), s, PropertyType.Pressure, Ps, 1e6, PropertyType.Temperature, Ts, 20);
+			t.Mode = true;
+			double rho = t.InterpolateProperty(PropertyType.Density, PhaseType.Vapour, 4.5e6, 310);
+			Near(Cell(t, PropertyType.Density, PhaseType.Vapour, 4.5e6, 310), rho, 1e-12);
+		}
+
+		[Fact]
 		public void ADMTablesWrittenInTempReadBackIntoAMatchingTable()
 		{
 			string dir = Path.Combine(Path.GetTempPath(), "table" + Guid.NewGuid().ToString("N"));
