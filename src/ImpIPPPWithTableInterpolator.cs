@@ -479,9 +479,9 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                         //
                         this.lclxy2item[bLo, j] = this.lclFlowStreams.Count - 1;
                     }
-                    // When the last point lacks a two-phase state, the method returns without
+                    // When the last point holds a two-phase state, the method returns without
                     // logging. Otherwise it falls through to the error log.
-                    if (result == false)
+                    if (result == true)
                     {
                         return;
                     }
@@ -563,7 +563,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                         this.lclxy2item[i, bLo] = this.lclFlowStreams.Count - 1;
                     }
 
-                    if (result == false)
+                    if (result == true)
                     {
                         return;
                     }
