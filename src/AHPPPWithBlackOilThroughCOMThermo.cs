@@ -898,12 +898,12 @@ namespace BelneLia.Hydraulics.PropertyUtilities
 							mEPC.PutPropertyValue(mID_MassFlow, stream.GasMassFlowrate.Value);
 							break;
 						case 1:
-							mBasicPhase.PhaseType = tagPhaseTypeEnum.Aqueous;
+							mBasicPhase.PhaseType = tagPhaseTypeEnum.Organic;
 							mEPC.PutPropertyValue(mID_SpecificGravity, stream.OilGravity.Value);
 							mEPC.PutPropertyValue(mID_MassFlow, stream.OilMassFlowrate.Value);
 							break;
 						case 2:
-							mBasicPhase.PhaseType = tagPhaseTypeEnum.Organic;
+							mBasicPhase.PhaseType = tagPhaseTypeEnum.Aqueous;
 							mEPC.PutPropertyValue(mID_SpecificGravity, stream.WaterGravity.Value);
 							mEPC.PutPropertyValue(mID_MassFlow, stream.WaterMassFlowrate.Value);
 							break;
