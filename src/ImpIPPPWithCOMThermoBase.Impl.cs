@@ -836,9 +836,10 @@ namespace BelneLia.Hydraulics.PropertyUtilities
     {
       try
       {
-        // Validation runs only for the last stream flashed. The disable flag is set afterwards for
-        // the next call.
-        if( Stream.StreamID == mLastStreamID )
+        // Validation runs for a stream other than the last one flashed, or when changed components
+        // must raise an error. The disable flag is set afterwards for the next call.
+        if( Stream.StreamID != mLastStreamID ||
+          mChangedComps == ChangedComponentsActionEnum.ThrowException )
         {
           if( !mCheckDisable )
           {
@@ -2126,11 +2127,11 @@ namespace BelneLia.Hydraulics.PropertyUtilities
             }
         }
 
-        // With the enthalpy base check on and the engine base equal to zero, the heat of formation
-        // of the mixture (hf, computed in SetComposition) is taken off the target enthalpy. This
-        // keeps the flash target on the same base as the values EvaluatePhaseProperties gives
-        // back.
-        if (checkHBase == BooleanSwitchEnum.On && whatBase == 0)
+        // With the enthalpy base check on, the IncludeHF base and the engine base equal to zero, the
+        // heat of formation of the mixture (hf, computed in SetComposition) is taken off the target
+        // enthalpy. This keeps the flash target on the same base as the values
+        // EvaluatePhaseProperties gives back.
+        if (checkHBase == BooleanSwitchEnum.On && ThermoBase == ThermoBaseEnum.IncludeHF && whatBase == 0)
         {
           switch (FT)
           {
