@@ -284,6 +284,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
 						t.Read();
 					}
 				}
+				t.Close();
 				t = null;
 				// The flag is cleared before loading; initFromFiles sets it again only if a
 				// compound collection file was read.
@@ -853,7 +854,6 @@ namespace BelneLia.Hydraulics.PropertyUtilities
 
                         
             r = new ZenrevikStreamingXMLParserClass();
-            mER = (ICOMExtensionHandler)mPropertyManager;
             
 
             try
@@ -861,6 +861,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                 nullify();
                 
                 InitComThermoObjects();
+                mER = (ICOMExtensionHandler)mPropertyManager;
 			
                 // An empty path skips its step, so any subset of the four files can be given.
                 if (propMgrPath != "")
@@ -883,11 +884,12 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                     System.IO.StreamReader t1 = new System.IO.StreamReader(extPkgPath);
                     bool recalled = false;
                     m_Pkg = t1.ReadToEnd();
+                    t1.Close();
                     mER.PkgRecall(m_Pkg, ref recalled);
                 }
                 if (extFlashPath != "")
                 {			
-                    m_Flash= new System.IO.StreamReader(extFlashPath).ReadToEnd();            
+                    m_Flash= System.IO.File.ReadAllText(extFlashPath);            
                     mER.FlashRecall(m_Flash);						
                 }
 									
@@ -1129,13 +1131,13 @@ namespace BelneLia.Hydraulics.PropertyUtilities
 			bool bFound = false;
 			string path = "";
 
-			// Only the text after the last backslash is compared, and the match is exact and
-			// case-sensitive.
+			// Only the text after the last backslash is compared, with an entry's name after its
+			// subfolder prefix, and the match is exact and case-sensitive.
 			string[] tmp = fileName.Split('\\');
 			path = tmp[tmp.Length-1];
 			for (int i=0; i<list.Count; i++)
 			{
-				if (list[i].ToString() == path)
+				if (list[i].ToString() == path || list[i].ToString().EndsWith("\\" + path))
 				{
 					bFound = true;
 					break;
@@ -1151,7 +1153,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
             string file = tmp[tmp.Length - 1];
             for (int i = 0; i < list.Count; i++)
             {
-                if ( file == list[i].ToString() )
+                if ( file == list[i].ToString() || list[i].ToString().EndsWith("\\" + file) )
                 {
                     path = list[i].ToString();
                     break;
@@ -1298,10 +1300,16 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                 }
 
                 // The caller's estimate, step and tolerance go into the flash control for this one
-                // flash only. Afterwards the defaults read in Initialise are written back, so a
-                // later flash with the flags off does not inherit them.
+                // flash only. Afterwards, even when it fails, the defaults read in Initialise are
+                // written back, so a later flash with the flags off does not inherit them.
                 base.DoFlash(FT, data1, data2);
-
+            }
+            catch (Exception e)
+            {
+                throw (e);
+            }
+            finally
+            {
                 // Restoring uses the same flags as setup, so only a variable that was changed for
                 // this flash is reset.
                 if (mUsePressureEstimate)
@@ -1312,10 +1320,6 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                 {
                     SetupTemperatureSearch(mDefTemperatureEstimate, mDefTemperatureStep, mDefTemperatureTol);
                 }
-            }
-            catch (Exception e)
-            {
-                throw (e);
             }
         }
 		#endregion
