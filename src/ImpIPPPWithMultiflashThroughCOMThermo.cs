@@ -1,5 +1,6 @@
 using System;
 
+using System.Globalization;
 using System.Runtime.InteropServices;
 
 using SLM;
@@ -123,6 +124,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
 					else
 						xmlr.Read();
 				}
+				xmlr.Close();
 				xmlr = null;
 
 				// Cleared before loading; initFromFiles sets it again only when a
@@ -215,6 +217,9 @@ namespace BelneLia.Hydraulics.PropertyUtilities
 				}
 				ccPopulated = false;
 				initFromFiles(hysysSecurity, propMgrPath, compCollPath, extPkgPath, extFlashPath);
+				// The temporary files are not needed once they have been read.
+				foreach (string tmpPath in new string[] { propMgrPath, compCollPath, extPkgPath, extFlashPath })
+					if (tmpPath != "") System.IO.File.Delete(tmpPath);
 				this.GetPropertyID();
 				
 				this.InitComponents(Stream);
@@ -282,7 +287,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
 
 			BelneLia.Interop.ZenrevikXML.XMLParser xml = new BelneLia.Interop.ZenrevikXML.ZenrevikStreamingXMLParserClass();
 
-			BelneLia.Interop.ThPropManager.ICOMExtensionHandler ip = mPropertyManager;
+			BelneLia.Interop.ThPropManager.ICOMExtensionHandler ip;
 
 			try
 			{
@@ -290,6 +295,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
 				// configuration is not mixed into the restored one.
 				this.nullify();
 				this.InitComThermoObjects();
+				ip = mPropertyManager;
 				if(propMgrPath != "")
 				{			
 					BelneLia.Interop.ZenrevikXML.XMLParserClient xmlPtr = mPropertyManager 
@@ -313,13 +319,14 @@ namespace BelneLia.Hydraulics.PropertyUtilities
 
 					System.IO.StreamReader sr = new System.IO.StreamReader(extPkgPath);
 					pkgTest = sr.ReadToEnd();
+					sr.Close();
 					// recallOK is not checked; a failed recall shows up in the IsPkgSetup check
 					// below, where a nonzero index raises an error.
 					ip.PkgRecall(pkgTest, ref recallOK);
 				}
 				if(extFlashPath != "")
 				{						
-					flashTest = new System.IO.StreamReader(extFlashPath).ReadToEnd();
+					flashTest = System.IO.File.ReadAllText(extFlashPath);
 					ip.FlashRecall(flashTest);
 				}
 
@@ -568,9 +575,9 @@ namespace BelneLia.Hydraulics.PropertyUtilities
 						double SG = myPhase.GetComponent(i-1).LiquidDensity.Value/1000;
 
 						propsForStream += "; chardata INFOCHAR TBSOEREIDE ;\r\r\n";
-						propsForStream += "petrofracs "+ i.ToString() + " CUT" + i.ToString() + " normal data  MOLECULARWEIGHT   " + MW.ToString() + 
-							" TCRIT   " + TC.ToString() + 
-							" PCRIT " + PC.ToString() + " ACENTRICFACTOR  " + AF.ToString() + " TBOIL   " + TB.ToString() + " SPGRAVITY  " + SG.ToString() + " ; ;\r\r\n";
+						propsForStream += "petrofracs "+ i.ToString() + " CUT" + i.ToString() + " normal data  MOLECULARWEIGHT   " + MW.ToString(CultureInfo.InvariantCulture) + 
+							" TCRIT   " + TC.ToString(CultureInfo.InvariantCulture) + 
+							" PCRIT " + PC.ToString(CultureInfo.InvariantCulture) + " ACENTRICFACTOR  " + AF.ToString(CultureInfo.InvariantCulture) + " TBOIL   " + TB.ToString(CultureInfo.InvariantCulture) + " SPGRAVITY  " + SG.ToString(CultureInfo.InvariantCulture) + " ; ;\r\r\n";
 					}
 				}
 				// Closes the char-data section only when the last component is a real compound,
