@@ -137,8 +137,12 @@ namespace BelneLia.Hydraulics.PropertyUtilities
         {
             try
             {
-                // This path does not call initWrapperMembers. If the object was never initialised,
-                // both wrappers are null, so packageSwitch throws.
+                // attempt to create wrapper members, return if successful
+                if (!isInitialised)
+                {
+                    initWrapperMembers();
+                }
+
                 if (pMultiflash == null)
                 {
                     packageSwitch();
@@ -303,7 +307,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
 
         /// <summary>
         /// The setter is not wrapped in try/catch, so a failure reaches the caller unwrapped.
-        /// packageSwitch does not copy this value onto a new package.
+        /// packageSwitch copies this value onto a new package.
         /// </summary>
         public CalculatedPhasesEnum CalculatedPhases
         {
@@ -1611,6 +1615,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
             {
                 if (pCOMThermo == null && pMultiflash != null)
                 {
+                    ((ImpIPPPWithMultiflashThroughCOMThermo)pMultiflash).Dispose();
                     pMultiflash = null;
                     pCOMThermo = new ImpIPPPWithCOMThermoPureComp();
                     pBase = pCOMThermo;
@@ -1618,6 +1623,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                 }
                 else if (pMultiflash == null && pCOMThermo != null)
                 {
+                    ((ImpIPPPWithCOMThermoPureComp)pCOMThermo).Dispose();
                     pCOMThermo = null;
                     pMultiflash = new ImpIPPPWithMultiflashThroughCOMThermo();
                     pBase = pMultiflash;
@@ -1634,6 +1640,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                 pBase.ChangedComponentsAction = changedComponentsAction;
                 pBase.LiquidPhaseCombination = combinationMethod;
                 pBase.FlashLevel = flashLevel;
+                pBase.CalculatedPhases = mCalculatedPhases;
                 pBase.Log = mLog;
             }
             catch (Exception e)
