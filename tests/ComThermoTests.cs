@@ -11,13 +11,14 @@ namespace PropertyUtilities.Tests
 	{
 		const double P = 3e6, T = 300;
 
-		// Methane, propane and n-hexane (COMThermo ids 1, 3, 8) at 60/25/15 mol%.
-		internal static FlowStream Feed()
+		// Methane, propane and n-hexane (COMThermo ids 1, 3, 8) at 60/25/15 mol%, or another second
+		// compound.
+		internal static FlowStream Feed(int second = 3, double mw = 44.097)
 		{
 			var s = new FlowStream();
 			IPhase p = s.GetPhaseByID(0);
 			p.AddNewComponent(1, "", 16.043);
-			p.AddNewComponent(3, "", 44.097);
+			p.AddNewComponent(second, "", mw);
 			p.AddNewComponent(8, "", 86.177);
 			double[] x = { 0.6, 0.25, 0.15 };
 			for (int i = 0; i < 3; i++)
@@ -100,6 +101,52 @@ namespace PropertyUtilities.Tests
 			Assert.Equal(Ph(s1, PhaseType.Liquid).Density.Value, Ph(s2, PhaseType.Liquid).Density.Value, 9);
 			Assert.Throws<Exception>(() => new ImpIPPPWithCOMThermoPureComp(Feed(), "HTFSnonepkg.xml"));
 			Assert.Throws<Exception>(() => new ImpIPPPWithCOMThermoPureComp(Feed(), "none_liquid.xml", "pr_vapor.xml"));
+
+			// A package file that lives only in the HTFSPkgs subfolder is found by its name.
+			string sub = Environment.GetFolderPath(Environment.SpecialFolder.CommonProgramFiles) + "/Hyprotech/ComThermo/models/HTFSPkgs";
+			Directory.CreateDirectory(sub);
+			File.Copy(sub + "/../HTFSsrkpkg.xml", sub + "/HTFSsubsrkpkg.xml", true);
+			try
+			{
+				var s3 = Feed();
+				new ImpIPPPWithCOMThermoPureComp(s3, "HTFSsubsrkpkg.xml").FlashStream(s3, FlashType.PTFlash, P, T);
+				Assert.Equal(Ph(s1, PhaseType.Liquid).Density.Value, Ph(s3, PhaseType.Liquid).Density.Value, 9);
+			}
+			finally
+			{
+				File.Delete(sub + "/HTFSsubsrkpkg.xml");
+				Directory.Delete(sub);
+			}
+		}
+
+		[Fact]
+		public void ValidatingPackageTakesTheComponentsOfAnotherStream()
+		{
+			var s = Feed();
+			var pkg = new ImpIPPPWithCOMThermoPureComp(s, PropertyPackage.PengRobinson);
+			pkg.ValidateFlowStreamByComposition = true;
+			pkg.FlashStream(s, FlashType.PTFlash, P, T);
+			// Ethane in place of propane flashes as on a package made for it.
+			FlowStream e = Feed(2, 30.07), fresh = Feed(2, 30.07);
+			pkg.FlashStream(e, FlashType.PTFlash, P, T);
+			new ImpIPPPWithCOMThermoPureComp(fresh, PropertyPackage.PengRobinson).FlashStream(fresh, FlashType.PTFlash, P, T);
+			Assert.Equal(Ph(fresh, PhaseType.Liquid).Density.Value, Ph(e, PhaseType.Liquid).Density.Value, 9);
+			Assert.Equal(Ph(fresh, PhaseType.Vapour).MolarFraction.Value, Ph(e, PhaseType.Vapour).MolarFraction.Value, 9);
+		}
+
+		[Fact]
+		public void EnthalpyBaseCheckPHFlashesBackToThePTState()
+		{
+			foreach (var b in new[] { ThermoBaseEnum.IncludeHF, ThermoBaseEnum.NotIncludeHF })
+			{
+				var s = Feed();
+				var pkg = new ImpIPPPWithCOMThermoPureComp(s, PropertyPackage.PengRobinson);
+				pkg.CheckEnthalpyBase = BooleanSwitchEnum.On;
+				pkg.ThermoBase = b;
+				pkg.FlashStream(s, FlashType.PTFlash, P, T);
+				pkg.FlashStream(s, FlashType.PHFlash, P, s.GetPhaseByID(0).Enthalpy.Value);
+				Assert.Equal(T, s.GetPhaseByID(0).Temperature.Value, 4);
+			}
 		}
 
 		[Fact]
@@ -244,14 +291,18 @@ namespace PropertyUtilities.Tests
 			Directory.CreateDirectory(dir);
 			File.WriteAllText(Path.Combine(dir, "pm.xml"), pm);
 			File.WriteAllText(Path.Combine(dir, "cc.xml"), cc);
-			File.WriteAllText(Path.Combine(dir, "case.ctf"),
-				"<CTF><PropertyManager XMLFileName=\"pm.xml\"/><CompoundCollection XMLFileName=\"cc.xml\"/></CTF>");
+			File.WriteAllText(Path.Combine(dir, "flash.txt"), "HTFS flash");
+			File.WriteAllText(Path.Combine(dir, "case.ctf"), "<CTF><PropertyManager XMLFileName=\"pm.xml\"/>" +
+				"<CompoundCollection XMLFileName=\"cc.xml\"/><IExtendedFlsh FileName=\"flash.txt\"/></CTF>");
 			var s3 = Feed();
 			var fromCtf = new ImpIPPPWithCOMThermoPureComp(s3, PropertyPackage.PengRobinson);
 			fromCtf.InitFromCTF(Path.Combine(dir, "case.ctf").Replace('/', '\\'), s3);
 			fromCtf.FlashStream(s3, FlashType.PTFlash, P, T);
 			Assert.Equal(rho, Ph(s3, PhaseType.Liquid).Density.Value, 9);
 			Assert.Equal(vf, Ph(s3, PhaseType.Vapour).MolarFraction.Value, 9);
+			// The CTF's extended flash goes to the package's own engine.
+			fromCtf.GetCOMThermoStrings(out pm, out cc, out ext, out flash);
+			Assert.Equal("HTFS flash", flash);
 			Directory.Delete(dir, true);
 		}
 
@@ -301,6 +352,7 @@ namespace PropertyUtilities.Tests
 			Assert.Contains("checkLicense failed.", Chain(Assert.Throws<Exception>(() => f1.Initialise())));
 			Assert.Contains("checkLicense failed.", Chain(Assert.Throws<Exception>(() => new ImpIPPPWithCOMThermo().InitMultiflash(null, Feed()))));
 			Assert.Contains("checkLicense failed.", Chain(Assert.Throws<Exception>(() => new ImpIPPPWithCOMThermo().InitFromCTF(null, "case.ctf", Feed()))));
+			Assert.Contains("checkLicense failed.", Chain(Assert.Throws<Exception>(() => new ImpIPPPWithCOMThermo().Copy(null, null, null, Feed()))));
 		}
 	}
 }
