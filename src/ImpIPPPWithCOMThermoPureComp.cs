@@ -344,7 +344,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                         // or loaded.
                         if (mCompoundCollection.NumberOfCompounds > 0)
                         {
-                            mIPM.CreateIPs(mCompoundCollection, AppendToThermoPath("databases"));
+                            mIPM.CreateIPs(mCompoundCollection, mDatabasePath);
                             mIPM.LoadIPObjects(mCompoundCollection);
                         }
                         // The change notice is raised last, after the models and interaction
