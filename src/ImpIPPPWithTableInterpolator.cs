@@ -2834,7 +2834,9 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                     {
                         this.pIPPP.FlashStream(this.lclStreamTemplate, this.lclFlashType, tpOld, phOld);
                         pOverall = this.lclStreamTemplate.GetPhaseByType(PhaseType.Vapour);
-                        if (pOverall != null)
+                        // An all-liquid flash still has a vapour slot, a copy of the liquid with a
+                        // zero fraction, so only a vapour that is present is compared.
+                        if ((pOverall != null) && (pOverall.MolarFraction.Value > 0.0))
                         {
                             sml = pOverall.GetProperty(PropertyType.Density);
                             // With a flashed density of 100, any interpolated value outside
@@ -2864,7 +2866,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                     {
                         this.pIPPP.FlashStream(this.lclStreamTemplate, this.lclFlashType, tpOld, phOld);
                         pOverall = this.lclStreamTemplate.GetPhaseByType(PhaseType.Vapour);
-                        if (pOverall != null)
+                        if ((pOverall != null) && (pOverall.MolarFraction.Value > 0.0))
                         {
                             sml = pOverall.GetProperty(PropertyType.Density);
                             if ((sml * (1 + percentage) < bp) || (bp < sml * (1 - percentage)))
@@ -2902,7 +2904,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                     {
                         this.pIPPP.FlashStream(this.lclStreamTemplate, this.lclFlashType, tpOld, phOld);
                         pOverall = this.lclStreamTemplate.GetPhaseByType(PhaseType.Vapour);
-                        if (pOverall != null)
+                        if ((pOverall != null) && (pOverall.MolarFraction.Value > 0.0))
                         {
                             sml = pOverall.GetProperty(PropertyType.Density);
                             if ((sml * (1 + percentage) < bp) || (bp < sml * (1 - percentage)))

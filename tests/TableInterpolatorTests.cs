@@ -192,6 +192,14 @@ namespace PropertyUtilities.Tests
 			t.Mode = true;
 			double rho = t.InterpolateProperty(PropertyType.Density, PhaseType.Vapour, 4.5e6, 310);
 			Near(Cell(t, PropertyType.Density, PhaseType.Vapour, 4.5e6, 310), rho, 1e-12);
+			// Widened below the bubble point, the all-liquid rows hold the liquid and no vapour.
+			t = Table(PureComp(s), s, PropertyType.Pressure, Ps, 1e6, PropertyType.Temperature, Ts, 20);
+			t.Mode = true;
+			IFlowStream l = t.GetStream(2e6, 150);
+			FlowStream f = Feed();
+			PureComp(f).FlashStream(f, FlashType.PTFlash, 2e6, 150);
+			Assert.Equal(Prop(f, PhaseType.Liquid, PropertyType.Density), Prop(l, PhaseType.Liquid, PropertyType.Density), 9);
+			Assert.Equal(0, Prop(l, PhaseType.Vapour, PropertyType.MolarFraction));
 		}
 
 		[Fact]
