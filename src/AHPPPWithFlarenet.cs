@@ -312,8 +312,8 @@ namespace BelneLia.Hydraulics.PropertyUtilities
 		/// </summary>
 		public override void ReflashStreamWithSameComposition(IFlowStream Stream, FlashType FT, double data1, double data2)
 		{
-			double calcvalue=-32767.0;
-			int ii=-32767, jj=-32767;
+			double calcvalue=RealValue.FEMPTY;
+			int ii=RealValue.EMPTY, jj=RealValue.EMPTY;
 			string err;
 
 			try
