@@ -210,11 +210,11 @@ namespace BelneLia.Hydraulics.PropertyUtilities
 
         public override void ReflashStreamWithSameComposition(IFlowStream Stream, FlashType FT, double data1, double data2)
         {
-            // The -32767 sentinels let the failure log show whether the exception came before the
-            // result check assigned a value.
-            double check = -32767;
-            int i = -32767;
-            int n = -32767;
+            // The FEMPTY and EMPTY sentinels let the failure log show whether the exception came
+            // before the result check assigned a value.
+            double check = RealValue.FEMPTY;
+            int i = RealValue.EMPTY;
+            int n = RealValue.EMPTY;
             string sMsg;
             try
             {
@@ -562,7 +562,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
             {
                 // 12 is sent for vapour-liquid-liquid or unspecified phases, and 2 for every other
                 // case. These codes also choose which liquid results are read later.
-                if ((mCalculatedPhases == CalculatedPhasesEnum.VapourLiquidLiquid) || (mCalculatedPhases == 0 /* Phases have not been specified */))
+                if ((mCalculatedPhases == CalculatedPhasesEnum.VapourLiquidLiquid) || (mCalculatedPhases == CalculatedPhasesEnum.Variable /* Phases have not been specified */))
                 {
                     prevTimeCalcPhases = 12;
                 }
@@ -887,7 +887,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
 
             // The choice of 12 or 2 decides below whether the first-liquid (L1) or combined-liquid
             // (L) results fill the liquid phase.
-            if ((mCalculatedPhases == CalculatedPhasesEnum.VapourLiquidLiquid) || (mCalculatedPhases == 0 /* Phases have not been specified */))
+            if ((mCalculatedPhases == CalculatedPhasesEnum.VapourLiquidLiquid) || (mCalculatedPhases == CalculatedPhasesEnum.Variable /* Phases have not been specified */))
             {
                 prevTimeCalcPhases = 12;
             }
