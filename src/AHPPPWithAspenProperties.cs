@@ -165,10 +165,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
         {
             try
             {
-                double property;
-                property = calculatAPropertyByFlashing(Stream, PT, FT, data1, data2, RT);
-
-                return property;
+                return calculatAPropertyByFlashing(Stream, PT, FT, data1, data2, RT);
             }
             catch (Exception e)
             {
