@@ -46,13 +46,13 @@ namespace BelneLia.Hydraulics.PropertyUtilities
         private static extern void TESTSTRING([MarshalAs(UnmanagedType.LPStr)] StringBuilder FileName, [MarshalAs(UnmanagedType.I4)] int length);
 
         [DllImport("AspenPropertiesLink.dll", CharSet = CharSet.Ansi)]
-        private static extern unsafe void CALCULATEPROPERTY(ref int PhaseType, ref int PropType, ref double t, ref double p, double* MoleFrac, ref double boy, ref int KBase, ref long ERR);
+        private static extern unsafe void CALCULATEPROPERTY(ref int PhaseType, ref int PropType, ref double t, ref double p, double* MoleFrac, ref double result, ref int KBase, ref long ERR);
 
         [DllImport("AspenPropertiesLink.dll", CharSet = CharSet.Ansi)]
-        private static extern unsafe void CALCULATEPROPERTY2(ref int PhaseType, ref int PropType, ref double t, ref double p, double* MoleFrac, ref double boy, ref int KBase, ref long ERR);
+        private static extern unsafe void CALCULATEPROPERTY2(ref int PhaseType, ref int PropType, ref double t, ref double p, double* MoleFrac, ref double result, ref int KBase, ref long ERR);
 
         [DllImport("AspenPropertiesLink.dll", CharSet = CharSet.Ansi)]
-        private static extern unsafe void CALCULATEST(ref double t, ref double p, double* vapourMF, double* liquidMF, ref double boy, ref long ERR);
+        private static extern unsafe void CALCULATEST(ref double t, ref double p, double* vapourMF, double* liquidMF, ref double result, ref long ERR);
 
         [DllImport("AspenPropertiesLink.dll", CharSet = CharSet.Ansi)]
         private static extern void FLSH_GETPFPROP(ref double solidPhaseFrac, ref double liquidPhaseFrac,
@@ -475,7 +475,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
             double spec1 = 0.0, spec2 = 0.0;
 
             int numc = phs.NumberOfCompounds;
-            int prevTimeCalcPhases = 0, prevTimeWhichPhase = 0;
+            int calcPhases = 0, whichPhase = 0;
             int ptype = (int)pt, proptypeint = (int)proptype;
             double molwt = phs.MolecularWeight.Value;
 
@@ -561,26 +561,26 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                 // case. These codes also choose which liquid results are read later.
                 if ((mCalculatedPhases == CalculatedPhasesEnum.VapourLiquidLiquid) || (mCalculatedPhases == CalculatedPhasesEnum.Variable /* Phases have not been specified */))
                 {
-                    prevTimeCalcPhases = 12;
+                    calcPhases = 12;
                 }
                 else
                 {
-                    prevTimeCalcPhases = 2;
+                    calcPhases = 2;
                 }
             }
             else
             {
                 // A single-phase request sends phase count 1, with 1 meaning vapour and 2 meaning
                 // any other phase type.
-                prevTimeCalcPhases = 1;
+                calcPhases = 1;
                 // single phase
                 if (pt == PhaseType.Vapour)
                 {
-                    prevTimeWhichPhase = 1;
+                    whichPhase = 1;
                 }
                 else
                 {
-                    prevTimeWhichPhase = 2;
+                    whichPhase = 2;
                 }
             }
 
@@ -605,8 +605,8 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                         // A PT request flashes only for the properties read from the flash
                         // results below. Otherwise temperature and pressure come from the specs,
                         // while h, the phase fractions and the fraction arrays stay zero.
-                        DOFLASH(ref flashtype, ref spec1, ref spec2, mf_ptr, ref prevTimeCalcPhases,
-                                ref prevTimeWhichPhase, ref temperature, ref pressure, ref h, ref vf,
+                        DOFLASH(ref flashtype, ref spec1, ref spec2, mf_ptr, ref calcPhases,
+                                ref whichPhase, ref temperature, ref pressure, ref h, ref vf,
                                 ref lf, lf_ptr, l1f_ptr, l2f_ptr, vf_ptr, vlk_ptr, vlk2_ptr, ref existing_base, ref error);
 
                         if (error < 0)
@@ -806,7 +806,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
             double spec1 = 0.0, spec2 = 0.0;
 
             int numc = factualphs.NumberOfCompounds;
-            int prevTimeCalcPhases = 0, prevTimeWhichPhase = 0;
+            int calcPhases = 0, whichPhase = 0;
 
             double temperature = 0, pressure = 0, h = 0, vf = 0, lf = 0;
             double[] lfrac = new double[numc];
@@ -886,11 +886,11 @@ namespace BelneLia.Hydraulics.PropertyUtilities
             // (L) results fill the liquid phase.
             if ((mCalculatedPhases == CalculatedPhasesEnum.VapourLiquidLiquid) || (mCalculatedPhases == CalculatedPhasesEnum.Variable /* Phases have not been specified */))
             {
-                prevTimeCalcPhases = 12;
+                calcPhases = 12;
             }
             else
             {
-                prevTimeCalcPhases = 2;
+                calcPhases = 2;
             }
             // call flash functions
 
@@ -908,8 +908,8 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                 {
                     // Perform Flash calculation
 
-                    DOFLASH(ref flashtype, ref spec1, ref spec2, molarfrac_ptr, ref prevTimeCalcPhases,
-                            ref prevTimeWhichPhase, ref temperature, ref pressure, ref h, ref vf,
+                    DOFLASH(ref flashtype, ref spec1, ref spec2, molarfrac_ptr, ref calcPhases,
+                            ref whichPhase, ref temperature, ref pressure, ref h, ref vf,
                             ref lf, lfrac_ptr, l1frac_ptr, l2frac_ptr, vfrac_ptr, vlk_ptr, vlk2_ptr,
                             ref existing_base, ref error);
 
@@ -1003,7 +1003,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                     {
                         // With code 12 the first-liquid results (HL1 and the L1 fractions) fill
                         // the Liquid phase, scaled by lf.
-                        if (prevTimeCalcPhases == 12)
+                        if (calcPhases == 12)
                         {
                             // Example: lf 0.8 and liquidPhaseFrac 0.5 give 0.4.
                             double liquidPhaseFraction = lf * liquidPhaseFrac;
@@ -1024,7 +1024,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                             calculatePhaseProperties(l1phs, temperature, pressure, l1frac_ptr);
                         }
 
-                        else if (prevTimeCalcPhases == 2)
+                        else if (calcPhases == 2)
                         {
                             // In two-phase mode all non-vapour material is treated as one liquid,
                             // so its fraction is 1 - vf.
