@@ -412,7 +412,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
             // Pressure step for the second difference. It is 100 for vapour and other phases and
             // 1000 for liquid, because liquid density barely moves under a small pressure change.
             // The step is set only when a density change was found.
-            double cp0 = -100.0;
+            double pressureStep = -100.0;
             IFlowStream spareStream = (IFlowStream)Stream.Clone();
             double cv = 0;
             bool firstLoopFlag = false;
@@ -423,19 +423,19 @@ namespace BelneLia.Hydraulics.PropertyUtilities
             double tempChangeX = RealValue.FEMPTY;
             bool endLoop;
             bool areWePhases = false;
-            double testTemp;
+            double vapourFraction;
 
             areWePhases = false;
 
             // The starting vapour fraction picks the direction of the temperature step. An almost
             // all-liquid phase is cooled by 0.1 per step and an almost all-vapour phase is heated.
             // In between, tempChangeX stays FEMPTY, so the steps are multiples of that value.
-            testTemp = spareStream.GetPhaseByType(PT).MolarVapourFraction.Value;
-            if (testTemp < 1e-4)
+            vapourFraction = spareStream.GetPhaseByType(PT).MolarVapourFraction.Value;
+            if (vapourFraction < 1e-4)
             {
                 tempChangeX = -1e-1;
             }
-            else if (testTemp > 9.9999e-01)
+            else if (vapourFraction > 9.9999e-01)
             {
                 tempChangeX = 1e-1;
             }
@@ -468,11 +468,11 @@ namespace BelneLia.Hydraulics.PropertyUtilities
 
                 this.FlashStream(spareStream, FlashType.PTFlash, oldPressure, oldTemperature + tempChange);
                 presentDensity = spareStream.GetPhaseByType(PT).Density.Value;
-                testTemp = spareStream.GetPhaseByType(PT).MolarVapourFraction.Value;
+                vapourFraction = spareStream.GetPhaseByType(PT).MolarVapourFraction.Value;
                 // The first time a step lands strictly between all-liquid and all-vapour, the step
                 // direction is reversed once. firstLoopFlag makes sure this happens only one time.
-                if (((testTemp > 0)
-                     && (testTemp < 1))
+                if (((vapourFraction > 0)
+                     && (vapourFraction < 1))
                     && ((!areWePhases)
                         && (firstLoopFlag != false)))
                 {
@@ -491,22 +491,23 @@ namespace BelneLia.Hydraulics.PropertyUtilities
 
             if (done)
             {
-                // cp1 is the squared slope of specific volume with temperature, (d(1/rho)/dT)^2.
-                // With the pressure slope chgCp it gives Cv = Cp + T*(dv/dT)^2/(dv/dP) as written.
+                // dVdTSquared is the squared slope of specific volume with temperature,
+                // (d(1/rho)/dT)^2. With the pressure slope dVdP it gives
+                // Cv = Cp + T*(dv/dT)^2/(dv/dP) as written.
                 // For example, with dv/dT=1e-3, dv/dP=-1e-5 and T=300: Cv = Cp + 300*1e-6/-1e-5 =
                 // Cp - 30.
-                double cp1 = Math.Pow((1.0/presentDensity - 1.0/oldDensity)/tempChange, 2);
+                double dVdTSquared = Math.Pow((1.0/presentDensity - 1.0/oldDensity)/tempChange, 2);
                 if (PT == PhaseType.Liquid)
                 {
-                    cp0 = 10.0*100.0;
+                    pressureStep = 10.0*100.0;
                 }
 
                 // The reflash runs at the original temperature and a raised pressure on the clone,
                 // whose temperature was last set by the PT flash in the loop.
                 this.ReflashStreamWithSameComposition(
-                    spareStream, FlashType.PTFlash, oldPressure + cp0, oldTemperature);
+                    spareStream, FlashType.PTFlash, oldPressure + pressureStep, oldTemperature);
                 flashDensity = spareStream.GetPhaseByType(PT).Density.Value;
-                // If the pressure step leaves density unchanged, dividing by chgCp would divide by
+                // If the pressure step leaves density unchanged, dividing by dVdP would divide by
                 // zero, so Cp is returned unchanged.
                 if (Math.Abs(flashDensity - oldDensity) < 1e-6)
                 {
@@ -514,8 +515,8 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                 }
                 else
                 {
-                    double chgCp = (1.0/flashDensity - 1.0/oldDensity)/cp0;
-                    cv = streamPhase.Cp.Value + oldTemperature*cp1/chgCp;
+                    double dVdP = (1.0/flashDensity - 1.0/oldDensity)/pressureStep;
+                    cv = streamPhase.Cp.Value + oldTemperature*dVdTSquared/dVdP;
                 }
             }
             else
@@ -545,11 +546,11 @@ namespace BelneLia.Hydraulics.PropertyUtilities
             double oldT = Stream.GetPhaseByID(0).Temperature.Value;
 
             this.FlashStream(Stream, FlashType.PTFlash, oldP, oldT);
-            double testRho = Stream.GetPhaseByID(0).MolarVapourFraction.Value;
+            double vapourFraction = Stream.GetPhaseByID(0).MolarVapourFraction.Value;
 
             // The step starts at -100 and is +100 when the stream is mostly liquid. The later
             // tests override this for the extremes.
-            if (testRho < 0.5)
+            if (vapourFraction < 0.5)
             {
                 chgP = -chgP;
             }
@@ -557,7 +558,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
             // For a near-pure vapour the step is -0.1% of pressure, but at least 100 in magnitude.
             // For example, oldP=500000 gives -500, while oldP=50000 gives -50, which is raised to
             // -100.
-            if (testRho > 0.99999)
+            if (vapourFraction > 0.99999)
             {
                 chgP = -oldP/1000.0;
                 if (chgP > -100.0)
@@ -568,7 +569,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
 
             // A near-pure liquid uses a larger +1000 step so the small liquid density change rises
             // above flash noise.
-            if (testRho < 1e-5)
+            if (vapourFraction < 1e-5)
             {
                 chgP = 1000.0;
             }
@@ -596,14 +597,14 @@ namespace BelneLia.Hydraulics.PropertyUtilities
             double oldT = Stream.GetPhaseByID(0).Temperature.Value;
 
             this.FlashStream(Stream, FlashType.PTFlash, oldP, oldT);
-            double testRho = Stream.GetPhaseByID(0).MolarVapourFraction.Value;
+            double vapourFraction = Stream.GetPhaseByID(0).MolarVapourFraction.Value;
 
             // Mostly-liquid streams step down in temperature (-0.1), and near-pure liquids step
             // down by 1.0. Vapour-rich streams step up by 0.1.
-            if (testRho < 0.5)
+            if (vapourFraction < 0.5)
             {
                 chgT = -chgT;
-                if (testRho < 1e-5)
+                if (vapourFraction < 1e-5)
                 {
                     chgT = -1.0;
                 }
