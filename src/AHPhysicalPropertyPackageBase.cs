@@ -355,12 +355,12 @@ namespace BelneLia.Hydraulics.PropertyUtilities
         #region Implemented Methods
         public double CalculateBubblePoint(IFlowStream Stream)
         {
-            IPhase vphs = null;
+            IPhase basePhase = null;
 
             try
             {
-                vphs = Stream.GetPhaseByID(0);
-                return this.CalculateBubblePoint(Stream, vphs.Pressure.Value);
+                basePhase = Stream.GetPhaseByID(0);
+                return this.CalculateBubblePoint(Stream, basePhase.Pressure.Value);
             }
             catch (Exception E)
             {
@@ -382,12 +382,12 @@ namespace BelneLia.Hydraulics.PropertyUtilities
 
         public double CalculateDewPoint(IFlowStream Stream)
         {
-            IPhase vphs = null;
+            IPhase basePhase = null;
 
             try
             {
-                vphs = Stream.GetPhaseByID(0);
-                return this.CalculateDewPoint(Stream, vphs.Pressure.Value);
+                basePhase = Stream.GetPhaseByID(0);
+                return this.CalculateDewPoint(Stream, basePhase.Pressure.Value);
             }
             catch (Exception E)
             {
@@ -847,7 +847,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
         {
             IPhase hphs = null;
             IPhase wphs = null;
-            IPhase dup = null;
+            IPhase ophs = null;
             double waterTolerance = 0.018016;
 
             try
@@ -913,12 +913,12 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                             if ((Math.Abs(Phases[0].MolecularWeight.Value - 18.016) < waterTolerance) || Phases[0].PhaseType == PhaseType.Aqueous)
                             {
                                 wphs = Phases[0];
-                                dup = Phases[1];
+                                ophs = Phases[1];
                             }
                             else if ((Math.Abs(Phases[1].MolecularWeight.Value - 18.016) < waterTolerance) || Phases[1].PhaseType == PhaseType.Aqueous)
                             {
                                 wphs = Phases[1];
-                                dup = Phases[0];
+                                ophs = Phases[0];
                             }
 
                             if (wphs != null)
@@ -932,27 +932,27 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                                     cor = new HYSYSEmulsionViscosityCorrelation();
                                 }
 
-                                NewPhase.Viscosity.Value = cor.EmulsionViscosity(dup, wphs);
+                                NewPhase.Viscosity.Value = cor.EmulsionViscosity(ophs, wphs);
 
                                 // The conductivity blend uses rv = (mu_w/mu_o)*sqrt(rho_o/rho_w)
                                 // as a weighting ratio between the two phase conductivities.
-                                double rv = wphs.Viscosity.Value/dup.Viscosity.Value*Math.Sqrt(dup.Density.Value/wphs.Density.Value);
+                                double rv = wphs.Viscosity.Value/ophs.Viscosity.Value*Math.Sqrt(ophs.Density.Value/wphs.Density.Value);
 
-                                NewPhase.Conductivity.Value = dup.Conductivity.Value*wphs.Conductivity.Value*
-                                                              ((rv + 1.0)/(dup.Conductivity.Value*rv + wphs.Conductivity.Value));
+                                NewPhase.Conductivity.Value = ophs.Conductivity.Value*wphs.Conductivity.Value*
+                                                              ((rv + 1.0)/(ophs.Conductivity.Value*rv + wphs.Conductivity.Value));
 
                                 // The water volume fraction (mass/density over total) decides the
                                 // continuous phase. Above 0.5 the water surface tension is used,
                                 // otherwise the oil's.
                                 if (wphs.MassFraction.Value/wphs.Density.Value/
-                                    (wphs.MassFraction.Value/wphs.Density.Value + dup.MassFraction.Value/dup.Density.Value) >
+                                    (wphs.MassFraction.Value/wphs.Density.Value + ophs.MassFraction.Value/ophs.Density.Value) >
                                     0.5)
                                 {
                                     NewPhase.SurfaceTension.Value = wphs.SurfaceTension.Value;
                                     break;
                                 }
 
-                                NewPhase.SurfaceTension.Value = dup.SurfaceTension.Value;
+                                NewPhase.SurfaceTension.Value = ophs.SurfaceTension.Value;
                                 break;
 
                             }
