@@ -901,9 +901,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                         return;
                     }
 
-                    CombinationMethodForLiquidPhases method = this.mCM;                   
-
-                    switch (method)
+                    switch (this.mCM)
                     {
                         // DoNotCombine shares the water-oil treatment, so the combined phase kept
                         // in CombinedLiquidPhase still receives transport properties.
