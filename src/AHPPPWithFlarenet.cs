@@ -629,25 +629,25 @@ namespace BelneLia.Hydraulics.PropertyUtilities
 		/// </summary>
 		private void CalculatePhaseTransportProperties(IPhase tPhase, double t, double pkPa, double[] molefrac)
 		{
-			double liqvisc=RealValue.FEMPTY;
+			double result=RealValue.FEMPTY;
 
 			if(tPhase.PhaseType==PhaseType.Vapour)
 			{
-				ViscVapour(molefrac, t, ref liqvisc);
-				tPhase.Viscosity.Value=liqvisc/1000.0;
-				ThermCondVapour(molefrac, t, tPhase.Density.Value, ref liqvisc);
-				tPhase.Conductivity.Value=liqvisc;
+				ViscVapour(molefrac, t, ref result);
+				tPhase.Viscosity.Value=result/1000.0;
+				ThermCondVapour(molefrac, t, tPhase.Density.Value, ref result);
+				tPhase.Conductivity.Value=result;
 				tPhase.SurfaceTension.Value=RealValue.FEMPTY;
 			}
 			else if(tPhase.PhaseType==PhaseType.Liquid ||
 				tPhase.PhaseType==PhaseType.Aqueous)
 			{
-				ViscLiquid(molefrac, pkPa, t, tPhase.Density.Value, ref liqvisc);
-				tPhase.Viscosity.Value=liqvisc/1000.0;
-				ThermCondLiquid(molefrac, t, ref liqvisc);
-				tPhase.Conductivity.Value=liqvisc;
-				SurfTenLiquid(molefrac, t, ref liqvisc);
-				tPhase.SurfaceTension.Value=liqvisc;
+				ViscLiquid(molefrac, pkPa, t, tPhase.Density.Value, ref result);
+				tPhase.Viscosity.Value=result/1000.0;
+				ThermCondLiquid(molefrac, t, ref result);
+				tPhase.Conductivity.Value=result;
+				SurfTenLiquid(molefrac, t, ref result);
+				tPhase.SurfaceTension.Value=result;
 			}
 			return;
 		}
