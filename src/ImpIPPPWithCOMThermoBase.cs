@@ -187,7 +187,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
 
       try
       {
-        phs = Stream.GetPhaseByType(( PhaseType )PhaseType.Overall );
+        phs = Stream.GetPhaseByType( PhaseType.Overall );
         iStreamCount = phs.NumberOfCompounds;
         try
         {
@@ -282,7 +282,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
 
         XMLParser xmlParser = new ZenrevikStreamingXMLParserClass();
         XMLParserClient xmlParserClient;
-        ICOMExtensionHandler ICOMExtHandler = ( ICOMExtensionHandler )this.mPropertyManager;
+        ICOMExtensionHandler ICOMExtHandler = this.mPropertyManager;
 
         // Initialise Prop Mgr
         if( sPropertyMgr != "" )
@@ -758,7 +758,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
       double dMolecularWeight = 0;
       try
       {
-        IPhase s_o = ( IPhase )s.GetPhaseByType( PhaseType.Overall );
+        IPhase s_o = s.GetPhaseByType( PhaseType.Overall );
 
         for( int i = 0; i < iCount; i++ )
         {
@@ -1485,8 +1485,8 @@ namespace BelneLia.Hydraulics.PropertyUtilities
       IPhase Phs = null;
       ICompoundPropPut CmpPropPut = null;
       IRealArrayDisp TempArray = null;
-      byte BasicPropID = ( byte )0;
-      byte BasicPropFileID = ( byte )0;
+      byte BasicPropID = 0;
+      byte BasicPropFileID = 0;
       bool hasVaporData = false;
       double N2P = 0.0;
       int iError = ( int )ERROR.INIT;
