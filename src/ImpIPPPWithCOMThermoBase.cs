@@ -1072,7 +1072,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
           {
             // This fallback uses the ideal-gas relation Cv = Cp - R/MW, with R = 8314.34. For
             // example, Cp 2.0 at MW 18 gives 2.0 - 461.9 in these units.
-            Phs.Cv.Value = Phs.Cp.Value - ( 8314.34 / dMW );
+            Phs.Cv.Value = Phs.Cp.Value - ( PhysicalConsts.Rm / dMW );
           }
 
           if( mBasicPhase.PhaseType == tagPhaseTypeEnum.PHASETYPEENUM_LIQUID )
