@@ -675,7 +675,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                     initWrapperMembers();
                 }
 
-                return ((IPhysicalPropertyPackage)pBase).CalculateBubblePoint(Stream);
+                return pBase.CalculateBubblePoint(Stream);
             }
             catch (Exception e)
             {
@@ -700,7 +700,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                     initWrapperMembers();
                 }
 
-                return ((IPhysicalPropertyPackage)pBase).CalculateBubblePoint(Stream, Pressure);
+                return pBase.CalculateBubblePoint(Stream, Pressure);
             }
             catch (Exception e)
             {
@@ -814,7 +814,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                     initWrapperMembers();
                 }
 
-                return ((IPhysicalPropertyPackage)pBase).CalculateDewPoint(Stream);
+                return pBase.CalculateDewPoint(Stream);
             }
             catch (Exception e)
             {
@@ -838,7 +838,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                     initWrapperMembers();
                 }
 
-                return ((IPhysicalPropertyPackage)pBase).CalculateDewPoint(Stream, Pressure);
+                return pBase.CalculateDewPoint(Stream, Pressure);
             }
             catch (Exception e)
             {
@@ -860,7 +860,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                     initWrapperMembers();
                 }
 
-                return ((IPhysicalPropertyPackage)pBase).CalculateProperty(Stream, RT, PT, FT);
+                return pBase.CalculateProperty(Stream, RT, PT, FT);
             }
             catch (Exception e)
             {
@@ -878,7 +878,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                     initWrapperMembers();
                 }
 
-                return ((IPhysicalPropertyPackage)pBase).CalculateProperty(Stream, RT, PT, FT, data1, data2);
+                return pBase.CalculateProperty(Stream, RT, PT, FT, data1, data2);
             }
             catch (Exception e)
             {
@@ -903,7 +903,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                     initWrapperMembers();
                 }
 
-                return ((IPhysicalPropertyPackage)pBase).CalculateSurfaceTension(Stream, PT, FT);
+                return pBase.CalculateSurfaceTension(Stream, PT, FT);
             }
             catch (Exception e)
             {
@@ -921,7 +921,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                     initWrapperMembers();
                 }
 
-                return ((IPhysicalPropertyPackage)pBase).CalculateSurfaceTension(Stream, PT, FT, data1, data2);
+                return pBase.CalculateSurfaceTension(Stream, PT, FT, data1, data2);
             }
             catch (Exception e)
             {
@@ -944,7 +944,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                     initWrapperMembers();
                 }
 
-                ((IPhysicalPropertyPackage)pBase).FlashStream(Stream, FT);
+                pBase.FlashStream(Stream, FT);
             }
             catch (Exception e)
             {
@@ -969,7 +969,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                     initWrapperMembers();
                 }
 
-                ((IPhysicalPropertyPackage)pBase).FlashStream(Stream, FT, data1, data2);
+                pBase.FlashStream(Stream, FT, data1, data2);
             }
             catch (Exception e)
             {
@@ -1024,7 +1024,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                     initWrapperMembers();
                 }
 
-                ((IPhysicalPropertyPackage)pBase).ReflashStreamWithSameComposition(Stream, FT);
+                pBase.ReflashStreamWithSameComposition(Stream, FT);
             }
             catch (Exception e)
             {
@@ -1042,7 +1042,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                     initWrapperMembers();
                 }
 
-                ((IPhysicalPropertyPackage)pBase).ReflashStreamWithSameComposition(Stream, FT, data1, data2);
+                pBase.ReflashStreamWithSameComposition(Stream, FT, data1, data2);
             }
             catch (Exception e)
             {
