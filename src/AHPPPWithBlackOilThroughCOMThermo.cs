@@ -490,12 +490,12 @@ namespace BelneLia.Hydraulics.PropertyUtilities
 					if(n != pStream.GetPhaseByID(0).NumberOfCompounds)
 						return false;
 
-					IPhase aqueousPhase = pStream.GetPhaseByID(0);
-					IRealArrayDisp mwt = mBasicPhase.MolarComposition as IRealArrayDisp;
+					IPhase overallPhase = pStream.GetPhaseByID(0);
+					IRealArrayDisp composition = mBasicPhase.MolarComposition as IRealArrayDisp;
 					for(int j=0; j<n; j++)
 					{
-						streamVal = aqueousPhase.ComponentMoleFractions[j].Value;
-						double tpVal = mwt.get_IthValue(j);
+						streamVal = overallPhase.ComponentMoleFractions[j].Value;
+						double tpVal = composition.get_IthValue(j);
 						if(Math.Abs(streamVal - tpVal) > 0.0001)
 							return false;
 					}
