@@ -265,7 +265,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
 
 		public override void CombinePhases(IPhase[] Phases, IPhase NewPhase)
 		{
-			int i = -32767;
+			int i = RealValue.EMPTY;
 			try
 			{
 				GetOverallStateParameters(Phases, NewPhase);			
@@ -297,13 +297,13 @@ namespace BelneLia.Hydraulics.PropertyUtilities
 
 		protected override void GetOverallStateParameters(IPhase[] Phases, IPhase OverallPhase)
 		{
-			double denst = -32767.0;
-			double overallEnthalpy = -32767.0;
-			double overallEntropy = -32767.0;
-			int i = -32767;
-			double overallUe = -32767.0;
-			int validPhases = -32767;
-			double overallmass = -32767.0;
+			double denst = RealValue.FEMPTY;
+			double overallEnthalpy = RealValue.FEMPTY;
+			double overallEntropy = RealValue.FEMPTY;
+			int i = RealValue.EMPTY;
+			double overallUe = RealValue.FEMPTY;
+			int validPhases = RealValue.EMPTY;
+			double overallmass = RealValue.FEMPTY;
 			try
 			{
 				validPhases = Phases.GetLength(0);
@@ -547,7 +547,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
 		
 		public override void ReflashStreamWithSameComposition(IFlowStream Stream, FlashType FT, double data1, double data2)
 		{
-			double enthalpy = -32767.0;
+			double enthalpy = RealValue.FEMPTY;
 			try
 			{
 				base.ReflashStreamWithSameComposition(Stream, FT, data1, data2);
