@@ -827,7 +827,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
 				// check if all properties set
 				Check(Stream);
 				// get the first phase
-				Phase = ((IFlowStream)Stream).GetPhaseByID(0);
+				Phase = Stream.GetPhaseByID(0);
 				// set the composition
 				SetComposition(Phase);
 				// do the flash
