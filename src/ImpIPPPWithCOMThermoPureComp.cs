@@ -64,7 +64,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
         public override void Initialise()
         {
             int id;
-            double lBnd = -32767, uBnd = -32767;
+            double lBnd = RealValue.FEMPTY, uBnd = RealValue.FEMPTY;
 
             try
             {
@@ -1004,11 +1004,11 @@ namespace BelneLia.Hydraulics.PropertyUtilities
 		/// </summary>
 		private void SetupPressureSearch(double Pstart, double Pstep, double Ptol)
 		{
-			double guess=-32767;
-			double low = -32767;
-			double high = -32767;
-			double step = -32767;
-			double tol = -32767;
+			double guess=RealValue.FEMPTY;
+			double low = RealValue.FEMPTY;
+			double high = RealValue.FEMPTY;
+			double step = RealValue.FEMPTY;
+			double tol = RealValue.FEMPTY;
 
 			try
 			{
@@ -1027,11 +1027,11 @@ namespace BelneLia.Hydraulics.PropertyUtilities
 
 		private void SetupTemperatureSearch(double Tstart, double Tstep, double Ttol)
 		{
-			double guess=-32767;
-			double low = -32767;
-			double high = -32767;
-			double step = -32767;
-			double tol = -32767;
+			double guess=RealValue.FEMPTY;
+			double low = RealValue.FEMPTY;
+			double high = RealValue.FEMPTY;
+			double step = RealValue.FEMPTY;
+			double tol = RealValue.FEMPTY;
 
 			try
 			{
