@@ -176,8 +176,8 @@ namespace BelneLia.Hydraulics.PropertyUtilities
 
 				BelneLia.Interop.ThPropManager.ICOMExtensionHandler ceh = propertyManager as BelneLia.Interop.ThPropManager.ICOMExtensionHandler;	
 			
-				byte pkgb = (byte)0;
-				byte fshb = (byte)0;
+				byte pkgb = 0;
+				byte fshb = 0;
 				bool pb;
 				bool fb;
 				ceh.UseExtendedPropPkg(ref pkgb);
@@ -185,8 +185,8 @@ namespace BelneLia.Hydraulics.PropertyUtilities
 			
 				// Any nonzero byte counts as enabled here, while initFromFiles and initMultiflash
 				// treat only the value 1 as enabled.
-				pb = (pkgb==(byte)0) ? false : true;
-				fb = (fshb==(byte)0) ? false : true;
+				pb = (pkgb==0) ? false : true;
+				fb = (fshb==0) ? false : true;
 			
 				if (pb)
 				{
