@@ -193,9 +193,9 @@ namespace BelneLia.Hydraulics.PropertyUtilities
 					extPkgPath = System.IO.Path.GetTempFileName();
 					Object EP = new Object();
 					ceh.GetExtendedPropPkg(ref EP);
-					BelneLia.Interop.ThPropManager.IExtendedPropPackage ief = EP as BelneLia.Interop.ThPropManager.IExtendedPropPackage;
+					BelneLia.Interop.ThPropManager.IExtendedPropPackage iep = EP as BelneLia.Interop.ThPropManager.IExtendedPropPackage;
 					string temp = "";
-					ief.PkgSave(ref temp);
+					iep.PkgSave(ref temp);
 					sr = new System.IO.StreamWriter(extPkgPath, false);
 					sr.Write(temp);
 					sr.Flush();
