@@ -43,7 +43,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
 				GetValue = -1;
 			} else {
 				// Undo the +1 storage offset; a stored 0 becomes -1.
-				GetValue = (int)(this.lclTable[xIndex,yIndex] - 1);
+				GetValue = this.lclTable[xIndex,yIndex] - 1;
 			}
 
 			return GetValue;
@@ -73,10 +73,10 @@ namespace BelneLia.Hydraulics.PropertyUtilities
 
 				for (j = 0; j < NYSize; j++) {
 					if (j < index) {
-						tmpTable[i,j] = (int)(this.lclTable[i,j]);
+						tmpTable[i,j] = this.lclTable[i,j];
 					}
 					if (j >= index) {
-						tmpTable[i,j] = (int)(this.lclTable[i,j]);
+						tmpTable[i,j] = this.lclTable[i,j];
 					}
 				}
 			}
@@ -85,12 +85,12 @@ namespace BelneLia.Hydraulics.PropertyUtilities
 			for (i = 0; i < NXSize; i++) {
 				for (j = 0; j < NYSize; j++) {
 					if (i < index) {
-						this.lclTable[i,j] = (int)(tmpTable[i,j]);
+						this.lclTable[i,j] = tmpTable[i,j];
 					}
 					if (i >= index) {
 						// Entries at or after index move up one, leaving row index all zeros
 						// (empty). With 3 rows and index 1, old rows 1 and 2 land at 2 and 3.
-						this.lclTable[i + 1,j] = (int)(tmpTable[i,j]);
+						this.lclTable[i + 1,j] = tmpTable[i,j];
 					}
 				}
 			}
@@ -115,10 +115,10 @@ namespace BelneLia.Hydraulics.PropertyUtilities
 			for (i = 0; i < NXSize; i++) {
 				for (j = 0; j < NYSize; j++) {
 					if (j < index) {
-						tmpTable[i,j] = (int)(this.lclTable[i,j]);
+						tmpTable[i,j] = this.lclTable[i,j];
 					}
 					if (j >= index) {
-						tmpTable[i,j] = (int)(this.lclTable[i,j]);
+						tmpTable[i,j] = this.lclTable[i,j];
 					}
 				}
 			}
@@ -127,12 +127,12 @@ namespace BelneLia.Hydraulics.PropertyUtilities
 			for (i = 0; i < NXSize; i++) {
 				for (j = 0; j < NYSize; j++) {
 					if (j < index) {
-						this.lclTable[i,j] = (int)(tmpTable[i,j]);
+						this.lclTable[i,j] = tmpTable[i,j];
 					}
 					if (j >= index) {
 						// Same shift on the second dimension: column index becomes an empty
 						// column.
-						this.lclTable[i,j + 1] = (int)(tmpTable[i,j]);
+						this.lclTable[i,j + 1] = tmpTable[i,j];
 					}
 				}
 			}
@@ -147,7 +147,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
 			} else {
 				// Stored as value + 1 so that -1 maps to 0, the empty marker. A value of
 				// int.MaxValue wraps on the +1.
-				this.lclTable[xIndex,yIndex] = (int)(value + 1);
+				this.lclTable[xIndex,yIndex] = value + 1;
 			}
 
 		}
@@ -157,7 +157,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
 			long XLength;
 
 			// GetUpperBound(0) + 1 is the row count; a 0-sized dimension gives 0.
-			XLength = (long)(this.lclTable.GetUpperBound (0) + 1);
+			XLength = this.lclTable.GetUpperBound (0) + 1;
 			return XLength;
 		}
 
@@ -165,7 +165,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
 		{
 			long YLength;
 
-			YLength = (long)(this.lclTable.GetUpperBound (1) + 1);
+			YLength = this.lclTable.GetUpperBound (1) + 1;
 			return YLength;
 		}
 
@@ -180,7 +180,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
 				} else if ((yIndex < 0) || (yIndex >= this.YLength ())) {
 					GetValue = -1;
 				} else {
-					GetValue = (int)(this.lclTable[xIndex,yIndex] - 1);
+					GetValue = this.lclTable[xIndex,yIndex] - 1;
 				}
 
 				return GetValue;
@@ -194,7 +194,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
 				} else if ((yIndex < 0) || (yIndex >= this.YLength ())) {
 					return;
 				} else {
-					this.lclTable[xIndex,yIndex] = (int)(value + 1);
+					this.lclTable[xIndex,yIndex] = value + 1;
 				}
 
 			}
