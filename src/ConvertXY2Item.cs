@@ -154,19 +154,13 @@ namespace BelneLia.Hydraulics.PropertyUtilities
 
 		internal long XLength ()
 		{
-			long XLength;
-
 			// GetUpperBound(0) + 1 is the row count; a 0-sized dimension gives 0.
-			XLength = this.lclTable.GetUpperBound (0) + 1;
-			return XLength;
+			return this.lclTable.GetUpperBound (0) + 1;
 		}
 
 		internal long YLength ()
 		{
-			long YLength;
-
-			YLength = this.lclTable.GetUpperBound (1) + 1;
-			return YLength;
+			return this.lclTable.GetUpperBound (1) + 1;
 		}
 
 		internal int this[long xIndex,long yIndex]
