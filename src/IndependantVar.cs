@@ -145,7 +145,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                 if (lclHiBracket >= 0)
                     return lclHiBracket;
                 else
-                    return (int)RealValue.FEMPTY;
+                    return RealValue.EMPTY;
             }
             set
             {
@@ -230,7 +230,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                 if (lclHiBracket >= 0)
                     return lclLoBracket;
                 else
-                    return (int)RealValue.FEMPTY;
+                    return RealValue.EMPTY;
             }
             set
             {
