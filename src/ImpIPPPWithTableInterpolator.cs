@@ -1601,18 +1601,18 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                             streamHi = this.lclFlowStreams.Item(lclStreamIndex);
                         }
 
-                        double densityLo = streamLo.GetPhaseByType(typeOfPhase).GetProperty(typeOfyProperty);
-                        double densityHi = streamHi.GetPhaseByType(typeOfPhase).GetProperty(typeOfyProperty);
+                        double propertyLo = streamLo.GetPhaseByType(typeOfPhase).GetProperty(typeOfyProperty);
+                        double propertyHi = streamHi.GetPhaseByType(typeOfPhase).GetProperty(typeOfyProperty);
                         // The axis values are read from phase ID 0, which is taken here as the
                         // overall phase.
-                        double tempLo = streamLo.GetPhaseByID(0).GetProperty(typeOfxProperty);
-                        double tempHi = streamHi.GetPhaseByID(0).GetProperty(typeOfxProperty);
+                        double axisLo = streamLo.GetPhaseByID(0).GetProperty(typeOfxProperty);
+                        double axisHi = streamHi.GetPhaseByID(0).GetProperty(typeOfxProperty);
 
                         // When both neighbours fell back to the centre point, the step is zero.
                         // The derivative is then reported as 0 rather than divided by zero.
-                        if (tempHi != tempLo)
+                        if (axisHi != axisLo)
                         {
-                            theValue = (densityHi - densityLo) / (tempHi - tempLo);
+                            theValue = (propertyHi - propertyLo) / (axisHi - axisLo);
                         }
                         else
                         {
