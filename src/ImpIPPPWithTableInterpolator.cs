@@ -3912,9 +3912,9 @@ namespace BelneLia.Hydraulics.PropertyUtilities
             //
             // Linear interpolation in the y direction, then in the x direction
             //
-            double Cp1 = (L0 + (HFRAC * (LDIV - L0)));
-            double Cp2 = (H0 + (HFRAC * (HDIV - H0)));
-            return (Cp1 + (LFRAC * (Cp2 - Cp1)));
+            double valueAtXLo = (L0 + (HFRAC * (LDIV - L0)));
+            double valueAtXHi = (H0 + (HFRAC * (HDIV - H0)));
+            return (valueAtXLo + (LFRAC * (valueAtXHi - valueAtXLo)));
         }
 
         /// <summary>
