@@ -2730,13 +2730,13 @@ namespace BelneLia.Hydraulics.PropertyUtilities
         {
             double percentage = 0.05; // five percent
 
-            IPhase pOverall = new Phase();
-            double[] tmpY;
-            double[] tmpX;
-            double bp;
-            double tpOld;
-            double phOld;
-            double sml;
+            IPhase pVapour = new Phase();
+            double[] dewPoints;
+            double[] bubblePoints;
+            double interpolatedDensity;
+            double xValue;
+            double yValue;
+            double flashedDensity;
             int xCount, yCount;
             int idxX;
 
@@ -2768,24 +2768,23 @@ namespace BelneLia.Hydraulics.PropertyUtilities
             xCount = this.lclxData.Length();
             yCount = this.lclyData.Length();
 
-            tmpX = new double[xCount];
-            // Both arrays have one entry per X value: tmpX holds the bubble points and tmpY the
-            // dew points.
-            tmpY = new double[xCount];
+            bubblePoints = new double[xCount];
+            // Both arrays have one entry per X value.
+            dewPoints = new double[xCount];
             //
             // Create the Bubble point list
             //
             for (int i = 0; i < xCount; i++)
             {
-                tmpX[i] = this.pIPPP.CalculateBubblePoint(this.lclStreamTemplate, this.lclxData[i]);
-                int j = this.lclyData.Find(tmpX[i]);
+                bubblePoints[i] = this.pIPPP.CalculateBubblePoint(this.lclStreamTemplate, this.lclxData[i]);
+                int j = this.lclyData.Find(bubblePoints[i]);
                 // Only a value that falls between grid rows is inserted. Values on a grid row or
                 // outside the range are left out.
                 if ((j >= -3) && (j <= -1))
                 {
                     //  add bubble point to table if it is in the range; a negative value means no bubble point was found
-                    if ((j == -1) && (tmpX[i] >= 0) && ((this.lclyData[this.lclyData.LoBracket] * 1.05) < tmpX[i]) && (tmpX[i] < (this.lclyData[this.lclyData.HiBracket] * 0.95)))
-                        this.ExtendYdata(tmpX[i]);
+                    if ((j == -1) && (bubblePoints[i] >= 0) && ((this.lclyData[this.lclyData.LoBracket] * 1.05) < bubblePoints[i]) && (bubblePoints[i] < (this.lclyData[this.lclyData.HiBracket] * 0.95)))
+                        this.ExtendYdata(bubblePoints[i]);
                 }
                 else if (j != 0)
                 {
@@ -2796,13 +2795,13 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                 //
                 // Create the Dewpoint list
                 //
-                tmpY[i] = this.pIPPP.CalculateDewPoint(this.lclStreamTemplate, this.lclxData[i]);
-                j = this.lclyData.Find(tmpY[i]);
+                dewPoints[i] = this.pIPPP.CalculateDewPoint(this.lclStreamTemplate, this.lclxData[i]);
+                j = this.lclyData.Find(dewPoints[i]);
                 if ((j >= -3) && (j <= -1))
                 {
                     //  add dew point to table if it is in the range; a negative value means no dew point was found
-                    if ((j == -1) && (tmpY[i] >= 0) && ((this.lclyData[this.lclyData.LoBracket] * 1.05) < tmpY[i]) && (tmpY[i] < (this.lclyData[this.lclyData.HiBracket] * 0.95)))
-                        this.ExtendYdata(tmpY[i]);
+                    if ((j == -1) && (dewPoints[i] >= 0) && ((this.lclyData[this.lclyData.LoBracket] * 1.05) < dewPoints[i]) && (dewPoints[i] < (this.lclyData[this.lclyData.HiBracket] * 0.95)))
+                        this.ExtendYdata(dewPoints[i]);
                 }
                 else if (j != 0)
                 {
@@ -2819,29 +2818,29 @@ namespace BelneLia.Hydraulics.PropertyUtilities
             //
             for (int i = 0; i < xCount; i++)
             {
-                tpOld = this.lclxData[i];
-                idxX = this.lclxData.Find(tpOld);
+                xValue = this.lclxData[i];
+                idxX = this.lclxData.Find(xValue);
                 for (int j = 0; j < yCount; j++)
                 {
-                    phOld = this.lclyData[j];
-                    int idxY = this.lclyData.Find(phOld);
+                    yValue = this.lclyData[j];
+                    int idxY = this.lclyData.Find(yValue);
                     // This is the grid-point check. The interpolation there should match the
                     // flash, so a mismatch of more than 5 percent throws.
-                    bp = DoInterpolation(PropertyType.Density, PhaseType.Vapour, tpOld, i, phOld, j);
+                    interpolatedDensity = DoInterpolation(PropertyType.Density, PhaseType.Vapour, xValue, i, yValue, j);
 
-                    // check whether the B's and D's agree
-                    if (bp != RealValue.FEMPTY)
+                    // check whether the interpolated and flashed densities agree
+                    if (interpolatedDensity != RealValue.FEMPTY)
                     {
-                        this.pIPPP.FlashStream(this.lclStreamTemplate, this.lclFlashType, tpOld, phOld);
-                        pOverall = this.lclStreamTemplate.GetPhaseByType(PhaseType.Vapour);
+                        this.pIPPP.FlashStream(this.lclStreamTemplate, this.lclFlashType, xValue, yValue);
+                        pVapour = this.lclStreamTemplate.GetPhaseByType(PhaseType.Vapour);
                         // An all-liquid flash still has a vapour slot, a copy of the liquid with a
                         // zero fraction, so only a vapour that is present is compared.
-                        if ((pOverall != null) && (pOverall.MolarFraction.Value > 0.0))
+                        if ((pVapour != null) && (pVapour.MolarFraction.Value > 0.0))
                         {
-                            sml = pOverall.GetProperty(PropertyType.Density);
+                            flashedDensity = pVapour.GetProperty(PropertyType.Density);
                             // With a flashed density of 100, any interpolated value outside
                             // 95..105 counts as a mismatch.
-                            if (((sml * (1 + percentage)) < bp) || (bp < (sml * (1 - percentage))))
+                            if (((flashedDensity * (1 + percentage)) < interpolatedDensity) || (interpolatedDensity < (flashedDensity * (1 - percentage))))
                             {
                                 throw new Exception("Property table not self consistent");
                             }
@@ -2853,28 +2852,28 @@ namespace BelneLia.Hydraulics.PropertyUtilities
             for (int i = 0; i < xCount; i++)
             {
                 // Checks the midpoint between X rows. For example, rows 10 and 20 give 15.
-                tpOld = this.lclxData[i] + ((this.lclxData[i + 1] - this.lclxData[i]) / 2.0);
-                idxX = this.lclxData.Find(tpOld);
+                xValue = this.lclxData[i] + ((this.lclxData[i + 1] - this.lclxData[i]) / 2.0);
+                idxX = this.lclxData.Find(xValue);
                 for (int j = 0; j < yCount; j++)
                 {
-                    phOld = this.lclyData[j];
-                    int idxY = this.lclyData.Find(phOld);
-                    bp = DoInterpolation(PropertyType.Density, PhaseType.Vapour, tpOld, i, phOld, j);
+                    yValue = this.lclyData[j];
+                    int idxY = this.lclyData.Find(yValue);
+                    interpolatedDensity = DoInterpolation(PropertyType.Density, PhaseType.Vapour, xValue, i, yValue, j);
 
-                    // check whether the BInt and D do agree
-                    if (bp != RealValue.FEMPTY)
+                    // check whether the interpolated and flashed densities agree
+                    if (interpolatedDensity != RealValue.FEMPTY)
                     {
-                        this.pIPPP.FlashStream(this.lclStreamTemplate, this.lclFlashType, tpOld, phOld);
-                        pOverall = this.lclStreamTemplate.GetPhaseByType(PhaseType.Vapour);
-                        if ((pOverall != null) && (pOverall.MolarFraction.Value > 0.0))
+                        this.pIPPP.FlashStream(this.lclStreamTemplate, this.lclFlashType, xValue, yValue);
+                        pVapour = this.lclStreamTemplate.GetPhaseByType(PhaseType.Vapour);
+                        if ((pVapour != null) && (pVapour.MolarFraction.Value > 0.0))
                         {
-                            sml = pOverall.GetProperty(PropertyType.Density);
-                            if ((sml * (1 + percentage) < bp) || (bp < sml * (1 - percentage)))
+                            flashedDensity = pVapour.GetProperty(PropertyType.Density);
+                            if ((flashedDensity * (1 + percentage) < interpolatedDensity) || (interpolatedDensity < flashedDensity * (1 - percentage)))
                             {
                                 // A mismatch at the midpoint adds that X as a new column. i is
                                 // stepped back so the same span is checked again, now split in
                                 // two.
-                                this.ExtendXdata(tpOld);
+                                this.ExtendXdata(xValue);
                                 xCount = this.lclxData.Length() - 1;
                                 i--;
                                 break;
@@ -2888,28 +2887,28 @@ namespace BelneLia.Hydraulics.PropertyUtilities
             //
             for (int i = 0; i < xCount; i++)
             {
-                tpOld = this.lclxData[i];
-                idxX = this.lclxData.Find(tpOld);
+                xValue = this.lclxData[i];
+                idxX = this.lclxData.Find(xValue);
                 for (int j = 0; j < yCount; j++)
                 {
                     // Checks the midpoint between Y rows and adds a row where the interpolation
                     // misses by more than 5 percent. yCount is refreshed so that the loop covers
                     // the new row.
-                    phOld = this.lclyData[j] + ((this.lclyData[j + 1] - this.lclyData[j]) / 2.0);
-                    int idxY = this.lclyData.Find(phOld);
-                    bp = DoInterpolation(PropertyType.Density, PhaseType.Vapour, tpOld, i, phOld, j);
+                    yValue = this.lclyData[j] + ((this.lclyData[j + 1] - this.lclyData[j]) / 2.0);
+                    int idxY = this.lclyData.Find(yValue);
+                    interpolatedDensity = DoInterpolation(PropertyType.Density, PhaseType.Vapour, xValue, i, yValue, j);
 
-                    // check whether the BInts and Ds agree
-                    if (bp != RealValue.FEMPTY)
+                    // check whether the interpolated and flashed densities agree
+                    if (interpolatedDensity != RealValue.FEMPTY)
                     {
-                        this.pIPPP.FlashStream(this.lclStreamTemplate, this.lclFlashType, tpOld, phOld);
-                        pOverall = this.lclStreamTemplate.GetPhaseByType(PhaseType.Vapour);
-                        if ((pOverall != null) && (pOverall.MolarFraction.Value > 0.0))
+                        this.pIPPP.FlashStream(this.lclStreamTemplate, this.lclFlashType, xValue, yValue);
+                        pVapour = this.lclStreamTemplate.GetPhaseByType(PhaseType.Vapour);
+                        if ((pVapour != null) && (pVapour.MolarFraction.Value > 0.0))
                         {
-                            sml = pOverall.GetProperty(PropertyType.Density);
-                            if ((sml * (1 + percentage) < bp) || (bp < sml * (1 - percentage)))
+                            flashedDensity = pVapour.GetProperty(PropertyType.Density);
+                            if ((flashedDensity * (1 + percentage) < interpolatedDensity) || (interpolatedDensity < flashedDensity * (1 - percentage)))
                             {
-                                this.ExtendYdata(phOld);
+                                this.ExtendYdata(yValue);
                                 yCount = this.lclyData.Length() - 1;
                             }
                         }
