@@ -3138,7 +3138,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
             {
                 // The value is accepted only while the type is still unset (negative), and only
                 // the value 0 is accepted. Once set, it cannot be changed.
-                if ((this.lclInterpolatorType < ((InterpolatorOptions)0)) && ((value >= ((InterpolatorOptions)0)) && (value <= ((InterpolatorOptions)(0)))))
+                if ((this.lclInterpolatorType < ((InterpolatorOptions)0)) && ((value >= InterpolatorOptions.Linear) && (value <= InterpolatorOptions.Linear)))
                 {
                     this.lclInterpolatorType = value;
                 }
@@ -3191,7 +3191,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
             set
             {
                 // Accepts a package enum from 0 to 9, and only while none has been chosen.
-                if ((this.lclpppType < ((PropertyPackage)0)) && ((value >= ((PropertyPackage)0)) && (value <= ((PropertyPackage)(9)))))
+                if ((this.lclpppType < ((PropertyPackage)0)) && ((value >= PropertyPackage.Ideal_Ideal) && (value <= PropertyPackage.SoaveRedlichKwong_LK)))
                 {
                     this.lclpppType = value;
                 }
@@ -3285,7 +3285,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                 try
                 {
                     // Accepts enum values 0 to 4 and the black-oil base. Anything else throws.
-                    if (((((IPPPOptionalPackageBaseEnum)0) <= value) && (value <= ((IPPPOptionalPackageBaseEnum)4))) || (value == IPPPOptionalPackageBaseEnum.COMThermoBlackOil))
+                    if (((IPPPOptionalPackageBaseEnum.Default <= value) && (value <= IPPPOptionalPackageBaseEnum.FlarenetProperty)) || (value == IPPPOptionalPackageBaseEnum.COMThermoBlackOil))
                         this.packageBase = value;
                     else
                         throw new Exception("Unsupported package");
