@@ -206,10 +206,10 @@ namespace BelneLia.Hydraulics.PropertyUtilities
         /// </summary>
         public void ExtendData(double xValue, double yValue)
         {
-            // bLo and dLo become the lower X and Y indices of the target cell. -1 means no cell
+            // xLo and yLo become the lower X and Y indices of the target cell. -1 means no cell
             // has been chosen yet.
-            int bLo = -1, dLo = -1;
-            int iLo = -1, iHi = -1;
+            int xLo = -1, yLo = -1;
+            int xIndex = -1, yIndex = -1;
             IFlowStream pStream;
 
             //
@@ -220,9 +220,9 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                 //
                 //  Check to determine if range extension is necessary
                 //
-                iLo = this.lclxData.Find(xValue);
-                iHi = this.lclyData.Find(yValue);
-                if ((iLo < 0) || (iHi < 0))
+                xIndex = this.lclxData.Find(xValue);
+                yIndex = this.lclyData.Find(yValue);
+                if ((xIndex < 0) || (yIndex < 0))
                 {
                     //
                     //  Determine upper and lower brackets
@@ -236,7 +236,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                     newX = (int)(xValue / this.lclxGrid) * this.lclxGrid;
                     tmpxValue = newX + this.lclxGrid;
                     // Extend the data range of X
-                    if (iLo == -3)
+                    if (xIndex == -3)
                     {
                         //
                         //  Extend the existing bound with two extrapolated values
@@ -244,103 +244,103 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                         tmpxValue = this.lclxData[0] - (int)((this.lclxData[0] - xValue) / this.lclxGrid) * this.lclxGrid;
                         newX = tmpxValue - this.lclxGrid;
                         // Both inserts go at the low end, and newX goes in last so that it ends up
-                        // at index 0 and becomes bLo. Each insert must be mirrored in the map, or
+                        // at index 0 and becomes xLo. Each insert must be mirrored in the map, or
                         // the map columns drift away from the axis.
-                        bLo = this.lclxData.Insert(tmpxValue, -3);
-                        this.lclxy2item.InsertX(bLo);
-                        bLo = this.lclxData.Insert(newX, -3);
-                        this.lclxy2item.InsertX(bLo);
+                        xLo = this.lclxData.Insert(tmpxValue, -3);
+                        this.lclxy2item.InsertX(xLo);
+                        xLo = this.lclxData.Insert(newX, -3);
+                        this.lclxy2item.InsertX(xLo);
                     }
 
-                    if (iLo == -2)
+                    if (xIndex == -2)
                     {
                         //
                         //  Extend the existing bound with two extrapolated values
                         //
                         newX = this.lclxData[this.lclxData.Length() - 1] + (int)((xValue - this.lclxData[this.lclxData.Length() - 1]) / this.lclxGrid) * this.lclxGrid;
                         tmpxValue = newX + this.lclxGrid;
-                        bLo = this.lclxData.Insert(newX, -2);
-                        this.lclxy2item.InsertX(bLo);
-                        bLo = this.lclxData.Insert(tmpxValue, -2);
-                        this.lclxy2item.InsertX(bLo);
+                        xLo = this.lclxData.Insert(newX, -2);
+                        this.lclxy2item.InsertX(xLo);
+                        xLo = this.lclxData.Insert(tmpxValue, -2);
+                        this.lclxy2item.InsertX(xLo);
                         // The second insert returned the index of the upper value, so one less
                         // gives the lower corner of the cell.
-                        bLo -= 1;
+                        xLo -= 1;
                     }
 
                     // Inside the range, the bracket left by the Find call above is used as the
                     // cell.
-                    if (iLo >= -1)
+                    if (xIndex >= -1)
                     {
-                        bLo = this.lclxData.LoBracket;
+                        xLo = this.lclxData.LoBracket;
                     }
 
                     // The Y axis follows the same snapping and extension rules as X.
                     newY = (int)(yValue / this.lclyGrid) * this.lclyGrid;
                     tmpyValue = newY + this.lclyGrid;
                     // Extend the data range of Y
-                    if (iHi == -3)
+                    if (yIndex == -3)
                     {
                         //
                         //  Extend the existing bound with two extrapolated values
                         //
                         tmpyValue = this.lclyData[0] - (int)((this.lclyData[0] - yValue) / this.lclyGrid) * this.lclyGrid;
                         newY = tmpyValue - this.lclyGrid;
-                        dLo = this.lclyData.Insert(tmpyValue, -3);
-                        this.lclxy2item.InsertY(dLo);
-                        dLo = this.lclyData.Insert(newY, -3);
-                        this.lclxy2item.InsertY(dLo);
+                        yLo = this.lclyData.Insert(tmpyValue, -3);
+                        this.lclxy2item.InsertY(yLo);
+                        yLo = this.lclyData.Insert(newY, -3);
+                        this.lclxy2item.InsertY(yLo);
                     }
 
-                    if (iHi == -2)
+                    if (yIndex == -2)
                     {
                         //
                         //  Extend the existing bound with two extrapolated values
                         //
                         newY = this.lclyData[this.lclyData.Length() - 1] + (int)((yValue - this.lclyData[this.lclyData.Length() - 1]) / this.lclyGrid) * this.lclyGrid;
                         tmpyValue = newY + this.lclyGrid;
-                        dLo = this.lclyData.Insert(newY, -2);
-                        this.lclxy2item.InsertY(dLo);
-                        dLo = this.lclyData.Insert(tmpyValue, -2);
-                        this.lclxy2item.InsertY(dLo);
-                        dLo -= 1;
+                        yLo = this.lclyData.Insert(newY, -2);
+                        this.lclxy2item.InsertY(yLo);
+                        yLo = this.lclyData.Insert(tmpyValue, -2);
+                        this.lclxy2item.InsertY(yLo);
+                        yLo -= 1;
                     }
 
-                    if (iHi >= -1)
+                    if (yIndex >= -1)
                     {
-                        dLo = this.lclyData.LoBracket;
+                        yLo = this.lclyData.LoBracket;
                     }
                     //
                     // Check whether a bracket has been found
                     //
-                    if ((bLo != -1) || (dLo != -1))
+                    if ((xLo != -1) || (yLo != -1))
                     {
                         //
                         //  Process the extended values for X parameter
                         //
-                        if (bLo == -1)
+                        if (xLo == -1)
                         {
-                            iLo = this.lclxData.Find(tmpxValue);
-                            if (iLo < -1)
+                            xIndex = this.lclxData.Find(tmpxValue);
+                            if (xIndex < -1)
                             {
-                                iLo = this.lclxData.Insert(tmpxValue, iLo);
-                                this.lclxy2item.InsertX(iLo);
+                                xIndex = this.lclxData.Insert(tmpxValue, xIndex);
+                                this.lclxy2item.InsertX(xIndex);
                             }
-                            bLo = this.lclxData.LoBracket;
+                            xLo = this.lclxData.LoBracket;
                         }
 
                         //
                         //  Process the extended values for Y parameter
                         //
-                        if (dLo == -1)
+                        if (yLo == -1)
                         {
-                            iHi = this.lclyData.Find(tmpyValue);
-                            if (iHi < -1)
+                            yIndex = this.lclyData.Find(tmpyValue);
+                            if (yIndex < -1)
                             {
-                                iHi = this.lclyData.Insert(tmpyValue, iHi);
-                                this.lclxy2item.InsertY(iHi);
+                                yIndex = this.lclyData.Insert(tmpyValue, yIndex);
+                                this.lclxy2item.InsertY(yIndex);
                             }
-                            dLo = this.lclyData.LoBracket;
+                            yLo = this.lclyData.LoBracket;
                         }
 
                         // The constructed object is discarded.
@@ -360,12 +360,12 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                         //
                         //  Cycle through new positions and parameterrs and obtain the corresponding flow streams
                         //
-                        for (int j = dLo; j <= (dLo + 1); j++)
+                        for (int j = yLo; j <= (yLo + 1); j++)
                         {
                             //
                             // Cycle through all new X-values
                             //
-                            for (int i = bLo; i <= (bLo + 1); i++)
+                            for (int i = xLo; i <= (xLo + 1); i++)
                             {
                                 if (this.GetStream(this.lclxData.GetValue(i), this.lclyData.GetValue(j)) == null)
                                 {
