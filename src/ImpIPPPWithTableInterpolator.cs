@@ -413,7 +413,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
         /// </summary>
         public void ExtendXdata(double xValue)
         {
-            int bLo = -1;
+            int xIndex = -1;
             bool result = true;
 
             //
@@ -424,8 +424,8 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                 //
                 //  Check to determine if range extension is necessary
                 //
-                bLo = this.lclxData.Find(xValue);
-                if (bLo < 0)
+                xIndex = this.lclxData.Find(xValue);
+                if (xIndex < 0)
                 {
                     IFlowStream pStream;
 
@@ -450,8 +450,8 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                     //  Extend the existing bounds with an additional X-value
                     //
 
-                    bLo = this.lclxData.Insert(xValue, bLo);
-                    this.lclxy2item.InsertX(bLo);
+                    xIndex = this.lclxData.Insert(xValue, xIndex);
+                    this.lclxy2item.InsertX(xIndex);
 
                     //
                     //  Cycle through new position and parameter and obtain the corresponding flow stream
@@ -464,7 +464,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                         //
                         // Flash the stream
                         //
-                        this.pIPPP.FlashStream(pStream, this.lclFlashType, this.lclxData.GetValue(bLo), this.lclyData.GetValue(j));
+                        this.pIPPP.FlashStream(pStream, this.lclFlashType, this.lclxData.GetValue(xIndex), this.lclyData.GetValue(j));
                         // result keeps only the last point's answer, which is whether it holds
                         // both vapour and liquid.
                         result = this.checkNumberOfPhases(pStream);
@@ -477,7 +477,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                         //
                         // Associate the new stream with its 2-D lookup
                         //
-                        this.lclxy2item[bLo, j] = this.lclFlowStreams.Count - 1;
+                        this.lclxy2item[xIndex, j] = this.lclFlowStreams.Count - 1;
                     }
                     // When the last point holds a two-phase state, the method returns without
                     // logging. Otherwise it falls through to the error log.
@@ -499,7 +499,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
         /// </summary>
         public void ExtendYdata(double yValue)
         {
-            int bLo = -1;
+            int yIndex = -1;
             bool result = true;
 
             //
@@ -510,8 +510,8 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                 //
                 //  Check to determine if range extension is necessary
                 //
-                bLo = this.lclyData.Find(yValue);
-                if (bLo < 0)
+                yIndex = this.lclyData.Find(yValue);
+                if (yIndex < 0)
                 {
                     IFlowStream pStream;
 
@@ -536,8 +536,8 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                     //  Extend the existing bounds with an additional Y-value
                     //
 
-                    bLo = this.lclyData.Insert(yValue, bLo);
-                    this.lclxy2item.InsertY(bLo);
+                    yIndex = this.lclyData.Insert(yValue, yIndex);
+                    this.lclxy2item.InsertY(yIndex);
 
                     //
                     //  Cycle through new position and parameter and obtain the corresponding flow stream
@@ -550,7 +550,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                         //
                         // Flash the stream
                         //
-                        this.pIPPP.FlashStream(pStream, this.lclFlashType, this.lclxData.GetValue(i), this.lclyData.GetValue(bLo));
+                        this.pIPPP.FlashStream(pStream, this.lclFlashType, this.lclxData.GetValue(i), this.lclyData.GetValue(yIndex));
                         result = this.checkNumberOfPhases(pStream);
                         //
                         // Append the stream to the StreamCollection
@@ -560,7 +560,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                         //
                         // Associate the new stream with its 2-D lookup
                         //
-                        this.lclxy2item[i, bLo] = this.lclFlowStreams.Count - 1;
+                        this.lclxy2item[i, yIndex] = this.lclFlowStreams.Count - 1;
                     }
 
                     if (result == true)
