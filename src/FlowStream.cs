@@ -422,8 +422,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                     // A changed species layout gets a new random ID, so later same-ID shortcuts do
                     // not treat this stream as identical to either input. The ID is not checked
                     // for uniqueness.
-                    System.Random r = FlowStream.rdm;
-                    this.StreamID = r.Next();
+                    this.StreamID = FlowStream.rdm.Next();
                 }
                 if (AllCompFracsHaveSameSign == true)
                 {
@@ -2768,8 +2767,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                         this.oilViscosityParamA.Value = RealValue.FEMPTY;
                         this.oilViscosityParamB.Value = RealValue.FEMPTY;
 
-                        string name = s1.OilViscosityEquationName != null ? s1.OilViscosityEquationName : s2.OilViscosityEquationName;
-                        this.OilViscosityEquationName = name;
+                        this.OilViscosityEquationName = s1.OilViscosityEquationName != null ? s1.OilViscosityEquationName : s2.OilViscosityEquationName;
                         this.DeadOilViscosityCorrelation = s1.DeadOilViscosityCorrelation;
                     }
                 }
