@@ -2775,7 +2775,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                 {
                     // If both directions are negative, this stream is rebuilt from s1 alone,
                     // scaled by the ratio of the merged flow to s1's flow.
-                    this.CopyStreamComposition((IFlowStream)s1);
+                    this.CopyStreamComposition(s1);
 
                     this.massFlowrate.Value = overallFlow;
 
