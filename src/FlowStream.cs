@@ -2807,7 +2807,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
             int nStreams = 0;
             bool isTheFirstStreamIsUsingLimitedComposition = false;
             double totalMassFrac = 0.0;
-            double remainingOilMassFractionIfErasedOtherFracs = 0.0;
+            double oilVolumeSum = 0.0;
             double yi = 0.0;
             int i, j;
             double mFrac = 0.0;
@@ -2999,17 +2999,17 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                 // using FI = MFrac * GasMF * BFi  
                 //and Mixcompi =  sum (FI*Xij) / GasMF
  
-                double[] oilMassFlowrates = new double[nStreams];
+                double[] oilVolumes = new double[nStreams];
                 double[,] pids = new double[nStreams, 2];
-                remainingOilMassFractionIfErasedOtherFracs = 0.0;
+                oilVolumeSum = 0.0;
 
                 for (i = 0; i < nStreams; i++)
                 {
                     tmpStream = streams.Item(i) as IBlackOilStream;
                     // This is each stream's oil standard volume within the mix, as mass over
                     // gravity times the water reference density.
-                    oilMassFlowrates[i] = tmpStream.OilMassFlowrate.Value / (System.Math.Abs(tmpStream.MassFlowrate.Value)) * massfrac[i] * System.Math.Abs(this.massFlowrate.Value) / (tmpStream.OilGravity.Value * 998.94);
-                    remainingOilMassFractionIfErasedOtherFracs += oilMassFlowrates[i];
+                    oilVolumes[i] = tmpStream.OilMassFlowrate.Value / (System.Math.Abs(tmpStream.MassFlowrate.Value)) * massfrac[i] * System.Math.Abs(this.massFlowrate.Value) / (tmpStream.OilGravity.Value * 998.94);
+                    oilVolumeSum += oilVolumes[i];
 
                 }
 
@@ -3034,15 +3034,15 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                 {
                     tmpStream = streams.Item(i) as IBlackOilStream;
 
-                    mixSigma += tmpStream.UserSpecifiedSurfaceTension.Value * oilMassFlowrates[i];
-                    mixAlpha += Math.Pow(tmpStream.OilWatsonK.Value * tmpStream.OilGravity.Value, 3.0) * oilMassFlowrates[i];
+                    mixSigma += tmpStream.UserSpecifiedSurfaceTension.Value * oilVolumes[i];
+                    mixAlpha += Math.Pow(tmpStream.OilWatsonK.Value * tmpStream.OilGravity.Value, 3.0) * oilVolumes[i];
 
                     if (visEqName == "General Equation" || visEqName == "Eyring Equation")
                     {
                         // The exponents are volume shares that sum to 1, so the products are
                         // volume-weighted geometric means.
-                        mixB *= System.Math.Pow(tmpStream.OilViscosityParamA.Value, oilMassFlowrates[i] / remainingOilMassFractionIfErasedOtherFracs);
-                        mixC *= System.Math.Pow(tmpStream.OilViscosityParamB.Value, oilMassFlowrates[i] / remainingOilMassFractionIfErasedOtherFracs);
+                        mixB *= System.Math.Pow(tmpStream.OilViscosityParamA.Value, oilVolumes[i] / oilVolumeSum);
+                        mixC *= System.Math.Pow(tmpStream.OilViscosityParamB.Value, oilVolumes[i] / oilVolumeSum);
                     }
                     else if (visEqName == "ASTM Equation")
                     {
@@ -3055,13 +3055,13 @@ namespace BelneLia.Hydraulics.PropertyUtilities
 
                         // ASTM values are blended geometrically at the two reference points and
                         // refitted to a line after the loop.
-                        astmLowProduct *= System.Math.Pow(pids[i, 0], oilMassFlowrates[i] / remainingOilMassFractionIfErasedOtherFracs);
-                        astmHighProduct *= System.Math.Pow(pids[i, 1], oilMassFlowrates[i] / remainingOilMassFractionIfErasedOtherFracs);
+                        astmLowProduct *= System.Math.Pow(pids[i, 0], oilVolumes[i] / oilVolumeSum);
+                        astmHighProduct *= System.Math.Pow(pids[i, 1], oilVolumes[i] / oilVolumeSum);
                     }
                 }
 
-                mixSigma = mixSigma / remainingOilMassFractionIfErasedOtherFracs;
-                mixAlpha = mixAlpha / remainingOilMassFractionIfErasedOtherFracs;
+                mixSigma = mixSigma / oilVolumeSum;
+                mixAlpha = mixAlpha / oilVolumeSum;
                 this.userSpecifiedSurfaceTension.Value = mixSigma;
                 // This uses the mixed oil gravity set above. It must therefore run after the
                 // gravity calculation.
