@@ -73,7 +73,7 @@ using BelneLia.Components.Utilities;
       /// line up with them.
       /// </summary>
       public Phase(Phase refPhase) {
-         int i = -32767;
+         int i = RealValue.EMPTY;
          try {
             PhaseInit(0);
 
@@ -169,7 +169,7 @@ using BelneLia.Components.Utilities;
       /// mass update. The return value is the index of the new component.
       /// </summary>
       public int AddComponent(IComponent newComp) {
-         int index = -32767;
+         int index = RealValue.EMPTY;
          try {
             cmpmassfractions.Add( new BelneLia.Hydraulics.PropertyUtilities.LiteRealValueWithEvent( new CallBackType(UpdateMoleFractions) ) );
             cmpmolefractions.Add( new BelneLia.Hydraulics.PropertyUtilities.LiteRealValueWithEvent( new CallBackType(UpdateMassFractions) ) );
@@ -188,7 +188,7 @@ using BelneLia.Components.Utilities;
       /// and molecular weight.
       /// </summary>
       public int AddNewComponent(int ID, string Name, double MolWt) {
-         int index = -32767;
+         int index = RealValue.EMPTY;
          try {
             cmpmassfractions.Add( new BelneLia.Hydraulics.PropertyUtilities.LiteRealValueWithEvent( new CallBackType(UpdateMoleFractions) ) );
             cmpmolefractions.Add( new BelneLia.Hydraulics.PropertyUtilities.LiteRealValueWithEvent( new CallBackType(UpdateMassFractions) ) );
@@ -207,7 +207,7 @@ using BelneLia.Components.Utilities;
       /// is set, ValidateComponentData fails and no fraction conversion runs.
       /// </summary>
       public int AddNewComponent(int ID) {
-         int index = -32767;
+         int index = RealValue.EMPTY;
          try {
             cmpmassfractions.Add( new BelneLia.Hydraulics.PropertyUtilities.LiteRealValueWithEvent( new CallBackType(UpdateMoleFractions) ) );
             cmpmolefractions.Add( new BelneLia.Hydraulics.PropertyUtilities.LiteRealValueWithEvent( new CallBackType(UpdateMassFractions) ) );
@@ -457,8 +457,8 @@ using BelneLia.Components.Utilities;
       /// differ. Passing the phase itself is a no-op.
       /// </summary>
       public virtual void UpdatePhaseByValue(IPhase refPhase) {
-         int i = -32767;
-         int ncomp = -32767;
+         int i = RealValue.EMPTY;
+         int ncomp = RealValue.EMPTY;
          try {
             if(refPhase == null)
                throw new ArgumentNullException("refPhase", "Null Argument" );
@@ -546,7 +546,7 @@ using BelneLia.Components.Utilities;
       /// and flow values are not copied.
       /// </summary>
       public virtual void CopyStateParameters( IPhase targetPhase) {
-         int i = -32767;
+         int i = RealValue.EMPTY;
          try {
             for(i=0;i < this.NumberOfCompounds; i++) {
                targetPhase.SetComponent(i, (IComponent)components[i]);
@@ -624,8 +624,8 @@ using BelneLia.Components.Utilities;
 
       // Checks that he water fraction is dominant enough to model as a true aqueous phase
       internal bool IsTrueAqueous() {
-         int i=-32767;
-         int ncomp=-32767;
+         int i=RealValue.EMPTY;
+         int ncomp=RealValue.EMPTY;
 
          if( !(this.phasetype == PhaseType.Aqueous || this.phasetype == PhaseType.Liquid) )
             return false;
@@ -677,8 +677,8 @@ using BelneLia.Components.Utilities;
       #region Private Methods
 
       private void EraseMassFractions() {
-         int i = -32767;
-         int Count = -32767;
+         int i = RealValue.EMPTY;
+         int Count = RealValue.EMPTY;
          try {
             Count = cmpmassfractions.Count;
             for ( i=0;i<Count;i++ )
@@ -690,8 +690,8 @@ using BelneLia.Components.Utilities;
       }
 
       private void EraseMoleFractions() {
-         int i = -32767;
-         int Count = -32767;
+         int i = RealValue.EMPTY;
+         int Count = RealValue.EMPTY;
          try {
             Count = cmpmolefractions.Count;
             for ( i=0;i<Count;i++ )
@@ -707,7 +707,7 @@ using BelneLia.Components.Utilities;
       /// AssignFrom, Erase and the getters dereference them.
       /// </summary>
       private void PhaseInit(int Ncomp) {
-         int i = -32767;
+         int i = RealValue.EMPTY;
          RealValueWithCallBack fraction = null;
          try {
             this.cmpmassfractions = new FractionList();
@@ -771,10 +771,10 @@ using BelneLia.Components.Utilities;
       /// </summary>
       private void UpdateMassFractions() {
          IComponent Comp = null;
-         int i = -32767;
-         double MolWt = -32767;
-         int Count = -32767;
-         double Total = -32767;
+         int i = RealValue.EMPTY;
+         double MolWt = RealValue.FEMPTY;
+         int Count = RealValue.EMPTY;
+         double Total = RealValue.FEMPTY;
          try {
 
             if(!ValidateComponentData())
@@ -830,10 +830,10 @@ using BelneLia.Components.Utilities;
       /// </summary>
       private void UpdateMoleFractions() {
          IComponent Comp = null;
-         int i = -32767;
-         double MolWt = -32767;
-         int Count = -32767;
-         double Total = -32767;
+         int i = RealValue.EMPTY;
+         double MolWt = RealValue.FEMPTY;
+         int Count = RealValue.EMPTY;
+         double Total = RealValue.FEMPTY;
          try {
 
             if(!ValidateComponentData())
@@ -883,9 +883,9 @@ using BelneLia.Components.Utilities;
       /// </summary>
       private void UpdateMolecularWeight() {
          IComponent Comp = null;
-         int i = -32767;
-         double Total = -32767;
-         int Count = -32767;
+         int i = RealValue.EMPTY;
+         double Total = RealValue.FEMPTY;
+         int Count = RealValue.EMPTY;
 
          try {
             Total = 0.0;
@@ -906,9 +906,9 @@ using BelneLia.Components.Utilities;
       /// true.
       /// </summary>
       private bool ValidateComponentData() {
-         int i = -32767;
-         double compvalue = -32767.0;
-         int Count = -32767;
+         int i = RealValue.EMPTY;
+         double compvalue = RealValue.FEMPTY;
+         int Count = RealValue.EMPTY;
          try {
             Count = this.components.Count;
             for (i=0; i<Count; ++i) {
