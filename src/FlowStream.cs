@@ -160,11 +160,11 @@ namespace BelneLia.Hydraulics.PropertyUtilities
             IPhase MyPhase = null;
             // These placeholders are overwritten before any use. They are only a guard for the
             // paths that throw early.
-            double MassFlowrateS1 = -32767;//KlocwokBug
-            double MassFlowrateS2 = -32767;//KlocwokBug
-            double S2Flow= -32767;//KlocwokBug
-            double OverallFlow = -32767;//KlocwokBug
-            int Action = -32767;//KlocwokBug
+            double MassFlowrateS1 = RealValue.FEMPTY;//KlocwokBug
+            double MassFlowrateS2 = RealValue.FEMPTY;//KlocwokBug
+            double S2Flow= RealValue.FEMPTY;//KlocwokBug
+            double OverallFlow = RealValue.FEMPTY;//KlocwokBug
+            int Action = RealValue.EMPTY;//KlocwokBug
             // Action codes: 0 means the species order in this stream already matches both inputs,
             // 1 means a species had to be added, and 2 means an existing species sits at a
             // different index than in an input.
@@ -896,7 +896,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
         ///</result>
         public virtual void UpdateStreamByValue(IFlowStream refStream)
         {
-            int i = -32767;
+            int i = RealValue.EMPTY;
             try
             {
                 // The ID is copied too, so after an update this stream counts as the same stream
@@ -1027,7 +1027,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
         ///</summary>
         protected void FlowStreamInit(int NoOfPhases)
         {
-            int i = -32767;//KlocwokBug
+            int i = RealValue.EMPTY;//KlocwokBug
             try
             {
                 // The limit counts phases beyond the overall one, so the list never holds more
@@ -1756,7 +1756,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
                 {
                     // A value of -32767 is allowed through as a special marker, and the loop then
                     // adds no points.
-                    if (value != -32767 && value < 0)
+                    if (value != RealValue.EMPTY && value < 0)
                     {
                         throw new Exception("The value should not be less than zero.");
                     }
@@ -2572,9 +2572,9 @@ namespace BelneLia.Hydraulics.PropertyUtilities
         /// <exclude/>
         private void MergeBOParameters(IBlackOilStream s1, int flowDir1, IBlackOilStream s2, int flowDir2)
         {
-            double massFlowrate1 = -32767;//KlocwokBug
-            double massFlowrate2 = -32767;//KlocwokBug
-            double overallFlow = -32767;//KlocwokBug
+            double massFlowrate1 = RealValue.FEMPTY;//KlocwokBug
+            double massFlowrate2 = RealValue.FEMPTY;//KlocwokBug
+            double overallFlow = RealValue.FEMPTY;//KlocwokBug
 
             try
             {
