@@ -48,8 +48,8 @@ namespace BelneLia.Hydraulics.PropertyUtilities
             // same literal, so the two must change together.
             const double Unknown = -32767.0;
 
-            int i = -32767;
-            int Count = -32767;
+            int i = RealValue.EMPTY;
+            int Count = RealValue.EMPTY;
             IRealValueWithCallBack FractionComponent = null;
             double FractionSum = Unknown;
 
