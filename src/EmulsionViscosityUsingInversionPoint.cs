@@ -75,11 +75,11 @@ namespace BelneLia.Hydraulics.PropertyUtilities
 			if( oil != null && water != null && mEmulsionViscosityCorr != null)
 			{
 				// get the oil volume fraction
-				double wliquidPhMoleFracOil = oil.MassFraction.Value / ( oil.MassFraction.Value + water.MassFraction.Value );
+				double oilMassFraction = oil.MassFraction.Value / ( oil.MassFraction.Value + water.MassFraction.Value );
 				// The mass-to-volume conversion is the same one used by the other correlations. A
 				// zero total mass fraction yields NaN, and a NaN comparison below falls into the
 				// water-dispersed branch.
-				double volumeFractionOil = 1.0 / ( 1 + ( ( 1.0 - wliquidPhMoleFracOil ) / wliquidPhMoleFracOil ) * oil.Density.Value / water.Density.Value );
+				double volumeFractionOil = 1.0 / ( 1 + ( ( 1.0 - oilMassFraction ) / oilMassFraction ) * oil.Density.Value / water.Density.Value );
 
 				// using the inversion point determine which phase should be considered as the dispersed phase
 
