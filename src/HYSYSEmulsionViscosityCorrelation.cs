@@ -25,7 +25,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
 			double	vof;
 			double vfr;
 			double nfort;
-			double nu_brinkman;
+			double nu_barneaMizrahi;
 			double nu_taylor;
 
 			nu	 = nuo = oil.Viscosity.Value;
@@ -38,17 +38,17 @@ namespace BelneLia.Hydraulics.PropertyUtilities
 			vfr	 = 1.0 / (1 + ((1-vof)/vof) * oil.Density.Value/water.Density.Value);
 
 			// for Barnea/Taylors's correlation, c = 3.6
-			BarneaMizrahiGenEmulsionCorrelation mBrinkman = new BarneaMizrahiGenEmulsionCorrelation(3.6, 0.0);
+			BarneaMizrahiGenEmulsionCorrelation barneaMizrahi = new BarneaMizrahiGenEmulsionCorrelation(3.6, 0.0);
 
-			TaylorEmulsionViscosityCorrelation	mTaylor	= new TaylorEmulsionViscosityCorrelation();
+			TaylorEmulsionViscosityCorrelation	taylor	= new TaylorEmulsionViscosityCorrelation();
 
 			nfort = 0.33;
 
 			// this bit to see which is the dispersing phase - gives relative viscosity
-			nu_brinkman = nuo * mBrinkman.RelativeViscosity(water, oil);
+			nu_barneaMizrahi = nuo * barneaMizrahi.RelativeViscosity(water, oil);
 			// The argument order is swapped from the call above: the Taylor value scales the water
 			// viscosity, the Barnea-Mizrahi value scales the oil viscosity.
-			nu_taylor   = nuc * mTaylor.RelativeViscosity(oil, water);
+			nu_taylor   = nuc * taylor.RelativeViscosity(oil, water);
 			if (vfr < nfort)
 				nu = nu_taylor;
 			else if (( vfr >= nfort ) && ( vfr <= 0.5 ))
@@ -56,10 +56,10 @@ namespace BelneLia.Hydraulics.PropertyUtilities
 				// b runs from 0 at vfr 0.33 to 1 at vfr 0.5. For example, vfr 0.4 gives b =
 				// 0.07/0.17, about 0.41.
 				double b = ( vfr-nfort )/( 0.50-nfort );
-				nu =  nu_taylor*( 1 - b ) + nu_brinkman*b;
+				nu =  nu_taylor*( 1 - b ) + nu_barneaMizrahi*b;
 			}
 			else
-				nu = nu_brinkman;
+				nu = nu_barneaMizrahi;
 
 			return nu;
 		}
