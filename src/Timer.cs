@@ -55,7 +55,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
 				// Counts are divided by ticks per second. For example, 5,000,000 counts at a
 				// frequency of 10,000,000 give 0.5 s. Before Stop is called, the result is based
 				// on a stop time of 0.
-				return (double)((double)(stopTime - startTime)/(double)freq);
+				return (double)(stopTime - startTime)/freq;
 			}
 		}
 	}
