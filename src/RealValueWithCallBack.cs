@@ -177,7 +177,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
 		/// </summary>
 		public override int CompareTo(object obj) 
 		{
-			int iResult = -32767;
+			int iResult = RealValue.EMPTY;
 			RealValue value=null;
 			value = (RealValue)obj;
 			if (value == null) 
