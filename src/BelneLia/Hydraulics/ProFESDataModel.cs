@@ -1940,9 +1940,7 @@ namespace BelneLia.Hydraulics
 
 			// value is passed by ref straight to the library. The status is not checked here, so
 			// on a failing call value holds whatever the library left in it.
-			int retVal = ADM_INTFUN((Int32)valuePointer, sDescription, sDescription.Length, offsetPointer, ref value);
-
-			return retVal;
+			return ADM_INTFUN((Int32)valuePointer, sDescription, sDescription.Length, offsetPointer, ref value);
 		}
 
 		/// <summary>
@@ -1959,8 +1957,7 @@ namespace BelneLia.Hydraulics
 			StringBuilder sDescription = new System.Text.StringBuilder(description.ToString());
 
 			// theValue is written by the library in place. The status is passed through unchecked.
-			int retVal = ADM_RELFUN((Int32)valuePointer, sDescription, sDescription.Length, offsetPointer, ref theValue);
-			return retVal;
+			return ADM_RELFUN((Int32)valuePointer, sDescription, sDescription.Length, offsetPointer, ref theValue);
 		}
 
 		/// <summary>
@@ -1978,8 +1975,7 @@ namespace BelneLia.Hydraulics
 
 			// The pointer value is written in place. It is an integer handle for later calls, not
 			// a managed reference.
-			int retVal = ADM_DPFUN((Int32)admPointer, sDescription, sDescription.Length, offsetPointer, ref value);
-			return retVal;
+			return ADM_DPFUN((Int32)admPointer, sDescription, sDescription.Length, offsetPointer, ref value);
 		}
 
 		/// <summary>
