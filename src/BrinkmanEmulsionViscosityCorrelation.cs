@@ -21,7 +21,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
 
 		public double EmulsionViscosity(IPhase oil, IPhase water)
 		{
-			double viscosityOil, viscosityWater, volumeFractionOil, ratioOilWaterViscosity, criticalWaterVolumeFraction;
+			double viscosityOil, viscosityWater, volumeFractionOil, ratioOilWaterViscosity, criticalOilVolumeFraction;
 			double viscosity;
 			viscosityOil = oil.Viscosity.Value;
 			viscosityWater = water.Viscosity.Value;
@@ -36,12 +36,12 @@ namespace BelneLia.Hydraulics.PropertyUtilities
 			// The critical fraction grows with the oil/water viscosity ratio. For example, a ratio
 			// of 10 gives 10^0.4 = 2.512 and a critical fraction of 2.512/3.512 = 0.715.
 			ratioOilWaterViscosity = System.Math.Pow(viscosityOil/viscosityWater, 0.4);
-			criticalWaterVolumeFraction = ratioOilWaterViscosity / (1.0 + ratioOilWaterViscosity );
+			criticalOilVolumeFraction = ratioOilWaterViscosity / (1.0 + ratioOilWaterViscosity );
 
 			// At exactly the critical fraction oil is taken as continuous. An oil fraction of 1
 			// leaves water continuous only if the critical fraction exceeds 1, which never
 			// happens, so the oil branch is used and returns the oil viscosity unchanged.
-			if(volumeFractionOil < criticalWaterVolumeFraction)
+			if(volumeFractionOil < criticalOilVolumeFraction)
 			{
 				// Calculate for this case: Oil is the dispersed phase, water is continuous as volume fraction of oil is below the critical limit
 				viscosity = viscosityWater * System.Math.Pow(( 1.0 - volumeFractionOil ), -2.5);

@@ -22,7 +22,7 @@ namespace BelneLia.Hydraulics.PropertyUtilities
 		public double EmulsionViscosity(IPhase oil, IPhase water)
 		{
 			double	nu, nuc, nuo;
-			double	vof;
+			double	oilMassFraction;
 			double vfr;
 			double nfort;
 			double nu_barneaMizrahi;
@@ -32,10 +32,10 @@ namespace BelneLia.Hydraulics.PropertyUtilities
 			nuc	 = water.Viscosity.Value;
 			// This is the oil share of the liquid mass. If both mass fractions are zero it is NaN,
 			// and the NaN carries through to the result.
-			vof	 = oil.MassFraction.Value/ (oil.MassFraction.Value+water.MassFraction.Value);
-			// Converts the mass share to an oil volume fraction. For example, vof 0.5 with oil at
+			oilMassFraction	 = oil.MassFraction.Value/ (oil.MassFraction.Value+water.MassFraction.Value);
+			// Converts the mass share to an oil volume fraction. For example, a share of 0.5 with oil at
 			// 800 and water at 1000 kg/m3 gives 1/(1+0.8) = 0.556.
-			vfr	 = 1.0 / (1 + ((1-vof)/vof) * oil.Density.Value/water.Density.Value);
+			vfr	 = 1.0 / (1 + ((1-oilMassFraction)/oilMassFraction) * oil.Density.Value/water.Density.Value);
 
 			// for Barnea/Taylors's correlation, c = 3.6
 			BarneaMizrahiGenEmulsionCorrelation barneaMizrahi = new BarneaMizrahiGenEmulsionCorrelation(3.6, 0.0);
